@@ -285,6 +285,6 @@ public class NativeTaskCbData
 /// </summary>
 public class NativeDef
 {
-    public const string ANDROID_CLASS = "com.xzmain.brigde.UnityBridge";
+    public const string ANDROID_CLASS = "com.evvotro.brigde.UnityBridge";
     public const string ANDROID_EXEC_ACTION = "postMessage";
 }

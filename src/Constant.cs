@@ -115,7 +115,7 @@ public static class Constant
     public static void MergePart(Transform model,Transform partT1, Transform partT2)
     {
         HelpUI.GetInstance().target1 = partT1.gameObject;
-        if (HelpUI.StepNum == HelpUI.HelpStep.dragging_1 && HelpUI.GetInstance().target1 == partT1.gameObject)
+        if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1 && HelpUI.GetInstance().target1 == partT1.gameObject)
         {
             HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpOver); //移动放到后续的合并上
         }

@@ -436,7 +436,7 @@ public class GameCtrl : MonoBehaviour
 
     public ReceiveCompleteUI.UIParams MergeLastAction(ReceiveCompleteUI.UIParams tempData, Action onListComplete)
     {
-        if(tempData.rewardType == Constant.RewardType.diamond)
+        if(tempData.rewardType == ReceiveCompleteUI.RewardType.gold)
         {
             tempData.onFlyRewardComplete = MergeAction(tempData.onFlyRewardComplete, onListComplete);
         }else

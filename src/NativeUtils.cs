@@ -16,7 +16,7 @@ public class NativeUtils
     public static void ShowRewardAd(RewardAdData data, Action<RewardAdCbData> cbComplete = null, Action<string> cbFail = null)
     {
         NativeAsyncApi.Instance.ExecAndroidAction<RewardAdData, JObject>(
-            fun: "showReward",
+            actionName: "showReward",
             data: data,
             cbSuccess: (res) =>
             {
@@ -45,7 +45,7 @@ public class NativeUtils
     public static void ShowFullVideoAd(RewardAdData data, Action<JObject> cbComplete = null, Action<string> cbFail = null)
     {
         NativeAsyncApi.Instance.ExecAndroidAction<RewardAdData, JObject>(
-            fun: "showFullVideoAd",
+            actionName: "showFullVideoAd",
             data: data,
             cbSuccess: (res) =>
             {
@@ -82,7 +82,7 @@ public class NativeUtils
             pos = pos,
         };
         NativeAsyncApi.Instance.ExecAndroidAction<RewardAdData, JObject>(
-            fun: "showInster",
+            actionName: "showInster",
             data: data,
             cbSuccess: (res) =>
             {
@@ -116,7 +116,7 @@ public class NativeUtils
     public static void IsShowClickEcpmButton(Action<IsShowClickEcpmButtonCBData> handler)
     {
         NativeAsyncApi.Instance.ExecAndroidAction(
-            fun: "isShowClickEcpmButton",
+            actionName: "isShowClickEcpmButton",
             cbSuccess: handler
         );
     }
@@ -306,7 +306,7 @@ public class NativeUtils
     public static void RemoveAccount(Action<JObject> cbSuccess = null, Action<string> cbFail = null)
     {
         NativeAsyncApi.Instance.ExecAndroidAction(
-            fun: "removeAccount",
+            actionName: "removeAccount",
             cbSuccess: cbSuccess,
             cbFail: cbFail
         );
@@ -315,7 +315,7 @@ public class NativeUtils
     public static void LogOut(Action<JObject> cbSuccess = null, Action<string> cbFail = null)
     {
         NativeAsyncApi.Instance.ExecAndroidAction(
-            fun: "logOut",
+            actionName: "logOut",
             cbSuccess: cbSuccess,
             cbFail: cbFail
         );
@@ -408,7 +408,7 @@ public class NativeUtils
     public static void SendLoginWX()
     {
         NativeAsyncApi.Instance.ExecAndroidAction(
-            fun: "loginWx",
+            actionName: "loginWx",
             cbSuccess: (JObject res) =>
             {
                 EventBus.GetInstance().Emit(EventDef.WX_LOGIN_SUCCESS, null);
