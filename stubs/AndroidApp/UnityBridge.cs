@@ -1,6 +1,7 @@
 // Stand-in for the Android app's Java class com.evvotro.brigde.UnityBridge: ads, WeChat login and requests to the game server.
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -117,6 +118,12 @@ namespace AndroidApp
             switch ((string)call["action_name"])
             {
                 case "requestNet":
+                    // A route listed under failing_routes fails as an unreachable network would.
+                    if (settings["failing_routes"]?.Any(r => (string)r == (string)call["route_path"]) == true)
+                    {
+                        error = "网络连接失败";
+                        break;
+                    }
                     data = Server.Handle((string)call["route_path"], call["params_data"] as JObject);
                     break;
                 case "showReward":

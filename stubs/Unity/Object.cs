@@ -217,20 +217,15 @@ namespace UnityEngine
                 return;
             }
             bool parentActive = transform.parent == null || transform.parent.gameObject.activeInHierarchy;
-            if (!value && parentActive && !isAsset)
-            {
-                foreach (GameObject g in Walk(true).ToList())
-                {
-                    foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
-                    {
-                        if (b.enabled && b.awoken)
-                        {
-                            b.Call("OnDisable");
-                        }
-                    }
-                }
-            }
+            // As in Unity, the flag is already set when OnDisable runs.
+            List<Behaviour> disabling = !value && parentActive && !isAsset
+                ? Walk(true).SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled && b.awoken).ToList()
+                : new List<Behaviour>();
             activeSelfValue = value;
+            foreach (Behaviour b in disabling)
+            {
+                b.Call("OnDisable");
+            }
             if (value && parentActive && !isAsset && !Player.Loading)
             {
                 ActivateTree();
