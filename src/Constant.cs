@@ -114,14 +114,17 @@ public static class Constant
     /// <param name="partT2">2块积木</param>
     public static void MergePart(Transform model,Transform partT1, Transform partT2)
     {
-        HelpUI.GetInstance().target1 = partT1.gameObject;
-        if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1 && HelpUI.GetInstance().target1 == partT1.gameObject)
+        if (GameMain.GetInstance() != null) //编辑器(MapEditor)场景里没有 GameMain 和 HelpUI
         {
-            HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpOver); //移动放到后续的合并上
-        }
+            HelpUI.GetInstance().target1 = partT1.gameObject;
+            if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1 && HelpUI.GetInstance().target1 == partT1.gameObject)
+            {
+                HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpOver); //移动放到后续的合并上
+            }
 
-        GameMain.GetInstance().promptBtn.StopShakingAnimation();
-        GameMain.GetInstance().StartMergeTimer();
+            GameMain.GetInstance().promptBtn.StopShakingAnimation();
+            GameMain.GetInstance().StartMergeTimer();
+        }
         partT1.SetParent(partT2);
         Part[] parts = partT2.GetComponentsInChildren<Part>();
         for (int i = 0; i < parts.Length; i++)

@@ -533,6 +533,14 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
+            // As in Unity, nothing happens when p is this transform or lies under it.
+            for (Transform a = p; a != null; a = a.parentT)
+            {
+                if (a == this)
+                {
+                    return;
+                }
+            }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
