@@ -50,6 +50,11 @@ public static class Program
             {
                 Console.WriteLine("? " + line + " (" + e.Message + ")");
             }
+            catch (Exception e)
+            {
+                // As in Unity, an exception in a handler is logged and the player goes on.
+                Debug.LogException(e);
+            }
             Console.Out.Flush();
         }
         if (Player.QuitRequested)
