@@ -191,7 +191,7 @@ public static class Program
         return local.x >= r.x && local.x <= r.x + r.width && local.y >= r.y && local.y <= r.y + r.height;
     }
 
-    /// <summary>Each active object under the path: its path, its text, and a collider's screen centre.</summary>
+    /// <summary>Each active object under the path: its path, its text, its tilt when rotated, and a collider's screen centre.</summary>
     public static void Show(string path)
     {
         GameObject[] tops = path == null
@@ -215,6 +215,11 @@ public static class Program
         if (text != null && text.text != "")
         {
             line += " \"" + text.text.Replace("\n", "\\n") + "\"";
+        }
+        float angle = go.transform.localEulerAngles.z;
+        if (Math.Round(angle) % 360 != 0)
+        {
+            line += " ∠" + Math.Round(angle > 180 ? angle - 360 : angle);
         }
         Collider2D col = go.GetComponent<Collider2D>();
         if (col != null && col.enabled)
