@@ -30,6 +30,7 @@ public class ConnectManager : MonoBehaviour
                                                                                           },
                                                                                           error =>
                                                                                           {
+                                                                                              GameCtrl.GetInstance().OpenToastUI(error);
                                                                                           });
     }
 

@@ -188,6 +188,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ReviewModeRefusesAHintWhenGoldIsShort()
+        {
+            using var game = PastTheTutorial(more: new { is_approve = 1, player = new { help_count = 0, gold = 100 } });
+            game.Do("tap Canvas/GameMenu/promptBtn");
+            game.Do("tap Canvas/SimplePromptUI/rewardBtn");
+            game.Do("wait 0.5");
+            Assert.Equal("金币不足", game.Text("Canvas/ToastUI(Clone)/textContent"));
+            Assert.Equal("100", game.Text("Canvas/numInfo/goldText"));
+            Assert.True(game.Visible("Canvas/GameMenu/promptBtn/playerImg"));
+        }
+
+        [Fact]
         public void TheTutorialMovesOnlyItsFirstPartAndPutsAMissBack()
         {
             using var game = new GameProcess();
