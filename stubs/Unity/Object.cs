@@ -413,7 +413,8 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType.FullName.StartsWith("UnityEngine.Events.UnityEvent"))
+                    // A clone's events start without the original's runtime listeners (Button.onClick is a subclass).
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || IsUnityEvent(f.FieldType) || IsUnityEvent(f.FieldType.BaseType))
                     {
                         continue;
                     }
@@ -421,6 +422,8 @@ namespace UnityEngine
                 }
             }
         }
+
+        private static bool IsUnityEvent(Type t) => t != null && t.FullName.StartsWith("UnityEngine.Events.UnityEvent");
 
         private static object CopyValue(object v, Dictionary<Object, Object> map)
         {
