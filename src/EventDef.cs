@@ -72,12 +72,12 @@ public class EventDef
         /// </summary>
         public static readonly string SHOW_POOLGOLD_BTN_RED_DOT = "--show-poolgold-btn-red-dot--";
         /// <summary>
-        /// The show and hide red-dot events in GameMainEvents have different strings. Raising one
-        /// of these does not reach listeners of those.
+        /// GameMain raises the show and hide red-dot events under the GameMainEvents strings, which
+        /// PoolGoldBtn listens to.
         /// </summary>
         public static readonly string HIDE_POOLGOLD_BTN_RED_DOT = "--hide-poolgold-btn-red-dot--";
         /// <summary>
-        /// UserDataEvents.UPDATE_POOL_GOLD uses a different string, so the two are separate events.
+        /// GameMain raises the pool gold updates under the UserDataEvents strings of the same name.
         /// </summary>
         public static readonly string UPDATE_POOL_GOLD = "--update-pool-gold--";
         public static readonly string UPDATE_POOL_GOLD_MAX = "--update-pool-gold-max--";

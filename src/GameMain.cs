@@ -161,7 +161,7 @@ public class GameMain : MonoBehaviour {
         set
         {
             this.todayPoolGold = value;
-            EventBus.GetInstance().Emit(EventDef.UPDATE_POOL_GOLD, this.todayPoolGold);
+            EventBus.GetInstance().Emit(UserDataEvents.UPDATE_POOL_GOLD, this.todayPoolGold);
         }
     }
     public int DayMaxPoolGold
@@ -173,7 +173,7 @@ public class GameMain : MonoBehaviour {
         set
         {
             this.dayMaxPoolGold = value;
-            EventBus.GetInstance().Emit(EventDef.UPDATE_POOL_GOLD_MAX, this.dayMaxPoolGold);
+            EventBus.GetInstance().Emit(UserDataEvents.UPDATE_POOL_GOLD_MAX, this.dayMaxPoolGold);
         }
     }
 
@@ -426,6 +426,7 @@ public class GameMain : MonoBehaviour {
         {
             Instantiate(Resources.Load<GameObject>("Prefabs/Audio/AudioCtrl"));
         }
+        AudioCtrl.GetInstance().gameObject.SetActive(IsAudio);
 
         StartMergeTimer();
     }
@@ -449,7 +450,7 @@ public class GameMain : MonoBehaviour {
     /// </summary>
     public void ShowPoolGoldBtnRedDot()
     {
-        EventBus.GetInstance().Emit(EventDef.SHOW_POOLGOLD_BTN_RED_DOT, null);
+        EventBus.GetInstance().Emit(GameMainEvents.SHOW_POOLGOLD_BTN_RED_DOT, null);
     }
 
     /// <summary>
@@ -457,7 +458,7 @@ public class GameMain : MonoBehaviour {
     /// </summary>
     public void HidePoolGoldBtnRedDot()
     {
-        EventBus.GetInstance().Emit(EventDef.HIDE_POOLGOLD_BTN_RED_DOT, null);
+        EventBus.GetInstance().Emit(GameMainEvents.HIDE_POOLGOLD_BTN_RED_DOT, null);
     }
 
     bool isOpenMergeTimer = false;

@@ -95,7 +95,7 @@ public class PoolGoldUI : MonoBehaviour
 
 
                 GameMain.GetInstance().DayMaxPoolGold = res.data.pool_gold_max;
-                GameMain.GetInstance().YesterdayPoolGold = res.data.pool_gold;
+                GameMain.GetInstance().TodayPoolGold = res.data.pool_gold;
                 RefreshUI(JsonUtility.FromJson<PoolGoldInfoS2C>(JsonUtility.ToJson(res.data)));
             }, (string msg) =>
             {

@@ -1,8 +1,8 @@
 public class UserDataEvents
 {
     /// <summary>
-    /// UPDATE_POOL_GOLD and UPDATE_POOL_GOLD_MAX here differ from the EventDef strings of the same
-    /// name, so they are separate events.
+    /// GameMain emits UPDATE_POOL_GOLD and UPDATE_POOL_GOLD_MAX from these names (not the EventDef
+    /// strings of the same name), and PoolGoldBtn listens to them.
     /// </summary>
     public const string PREFIX = "evt.User.Data.";
     public const string UPDATE_LEVEL = "evt.User.Data.update-level";

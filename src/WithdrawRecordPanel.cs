@@ -19,8 +19,8 @@ public class WithdrawRecordPanel : MonoBehaviour
     public void Init()
     {
         rectTransform = this.transform.GetComponent<RectTransform>();
-        listContent = this.transform.GetComponentInChildren<VerticalLayoutGroup>().gameObject;
-        scrollRect = this.transform.GetComponentInChildren<ScrollRect>();
+        listContent = this.transform.GetComponentInChildren<VerticalLayoutGroup>(true).gameObject;
+        scrollRect = this.transform.GetComponentInChildren<ScrollRect>(true);
         // IndexOf > 0 is false when the name starts with "My"; only a later "My" counts.
         isSimple = this.gameObject.name.IndexOf("My") > 0;
     }

@@ -156,7 +156,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
     private void InitItemsUI(GameObject listObj, PayHistoryS2C[] data)
     {
         Debug.Log("---------InitItemsUI");
-        WithdrawRecordItem[] arrayComp1 = listObj.transform.GetComponentsInChildren<WithdrawRecordItem>();
+        WithdrawRecordItem[] arrayComp1 = listObj.transform.GetComponentsInChildren<WithdrawRecordItem>(true);
         for (var i = 0; i < data.Length; ++i)
         {
             arrayComp1[i].Init(data[i], RECORD_STATUS);
