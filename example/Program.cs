@@ -34,6 +34,8 @@ public static class Program
         Player.RegisterScene(GameScene.Name, GameScene.Build);
         Player.RegisterScene(EditorScene.Name, EditorScene.Build);
         Player.LoadScene(args.Contains("editor") ? EditorScene.Name : GameScene.Name);
+        // The player's first frame (Start runs) comes at launch; later frames run inside commands.
+        Player.Frame();
 
         string line;
         while (!Player.QuitRequested && (line = Console.In.ReadLine()) != null)
