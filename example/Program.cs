@@ -15,8 +15,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    public static UnityBridge App { get; private set; }
-
     public static int Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -25,9 +23,9 @@ public static class Program
         Application.persistentDataPath = Environment.GetEnvironmentVariable("PUZZLE_PERSISTENT_PATH") ?? Path.Combine(AppContext.BaseDirectory, "persistent");
 
         DateTime start = DateTime.Now;
-        App = new UnityBridge(UnityBridge.SettingsPath(Path.Combine(AppContext.BaseDirectory, "app-settings.json")),
+        var app = new UnityBridge(UnityBridge.SettingsPath(Path.Combine(AppContext.BaseDirectory, "app-settings.json")),
             Path.Combine(AppContext.BaseDirectory, "bundles"), () => start.AddSeconds(Time.time), Player.UnitySendMessage, Player.SetFocusLater);
-        AndroidJavaClass.Register(Constant.ANDROIDCLASS, App.CallStatic);
+        AndroidJavaClass.Register(Constant.ANDROIDCLASS, app.CallStatic);
 
         int levels = Directory.GetFiles(Path.Combine(Application.dataPath, "Resources"), "mapData-*.json").Length;
         GameScene.RegisterPrefabs(levels);

@@ -24,12 +24,10 @@ namespace AndroidApp
             Server = new GameServer((JObject)settings["player"], bundleRoot, clock);
         }
 
-        public GameServer Server { get; }
+        private GameServer Server { get; }
 
-        public bool LoggedIn { get; private set; }
+        private bool LoggedIn { get; set; }
 
-        /// <summary>setVibrator calls seen</summary>
-        public int VibrationCount { get; private set; }
 
         public static string SettingsPath(string defaultPath)
         {
@@ -71,9 +69,6 @@ namespace AndroidApp
                     return true;
                 case "isRedConfig":
                     return "0";
-                case "setVibrator":
-                    VibrationCount++;
-                    return null;
                 case "showDD":
                 case "showCbdTaskList":
                 case "showXianWan":
@@ -86,6 +81,7 @@ namespace AndroidApp
                     setFocus(true);
                     return null;
                 case "setMaxLevel":
+                case "setVibrator":
                 case "reportAppLog":
                 case "showToastMsg":
                 case "showFlowAd":

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 1f / 60f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => time;
     }
 
     public interface ILogger
@@ -41,7 +40,6 @@ namespace UnityEngine
             }
         }
 
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
     }
@@ -150,7 +148,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public static class LayerMask
@@ -213,7 +210,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main
@@ -245,8 +241,6 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public enum KeyCode
@@ -254,8 +248,6 @@ namespace UnityEngine
         None = 0,
         Escape = 27
     }
-
-    public struct Touch { }
 
     public static class Input
     {

@@ -40,12 +40,6 @@ public class LTDescr
         return this;
     }
 
-    public LTDescr setDelay(float delay)
-    {
-        this.delay = delay;
-        return this;
-    }
-
     public LTDescr setEaseInBack() => SetEase(t => t * t * (2.70158f * t - 1.70158f));
     public LTDescr setEaseOutBack() => SetEase(t => 1 + 2.70158f * (float)Math.Pow(t - 1, 3) + 1.70158f * (float)Math.Pow(t - 1, 2));
     public LTDescr setEaseOutQuart() => SetEase(t => 1 - (float)Math.Pow(1 - t, 4));
@@ -138,8 +132,6 @@ public static class LeanTween
             tweens.Remove(d);
         }
     }
-
-    public static bool isTweening(GameObject gameObject) => tweens.Any(t => ReferenceEquals(t.target, gameObject) && !t.done);
 
     public static LTDescr delayedCall(float delayTime, Action callback) => delayedCall(null, delayTime, callback);
 

@@ -192,8 +192,6 @@ namespace UnityEngine
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) =>
             sections.Add(new MultipartFormFileSection(fieldName, contents, fileName, mimeType));
-
-        public void AddField(string fieldName, string value) => sections.Add(new MultipartFormDataSection(fieldName, value));
     }
 
     public class WWW : CustomYieldInstruction
@@ -209,7 +207,6 @@ namespace UnityEngine
         public override bool keepWaiting => !request.isDone;
         public bool isDone => request.isDone;
         public string error => request.error;
-        public string text => request.downloadHandler.text;
         public Texture2D texture => Images.Decode(request.downloadHandler.data);
     }
 }

@@ -123,10 +123,6 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(string name, bool rect) : this(name)
-        {
-        }
-
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
@@ -616,12 +612,6 @@ namespace UnityEngine
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
     }
 
     public class Behaviour : Component
@@ -709,7 +699,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Player.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Player.AddInvoke(this, methodName, time);
         public void CancelInvoke() => Player.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Player.CancelInvoke(this, methodName);

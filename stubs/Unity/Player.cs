@@ -19,7 +19,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1 : 0;
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -55,7 +54,6 @@ namespace UnityEngine
         /// <summary>True while the host builds prefabs (assets): they stay out of the scene.</summary>
         public static bool CreatingAssets { get; set; }
         public static bool QuitRequested { get; internal set; }
-        public static string ActiveScene { get; private set; }
 
         internal static IEnumerable<GameObject> Roots() => roots.Where(r => !r.destroyed).ToList();
 
@@ -81,7 +79,6 @@ namespace UnityEngine
             {
                 root.DestroyNow();
             }
-            ActiveScene = name;
             Loading = true;
             try
             {
@@ -167,8 +164,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == owner);
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float t) => invokes.Add((mb, method, Time.time + t));
 
