@@ -165,7 +165,7 @@ public static class Program
     {
         var start = new Vector2(x1, y1);
         ScrollRect scroll = Player.AllObjects(true).Reverse().Select(g => g.GetComponent<ScrollRect>())
-            .FirstOrDefault(s => s != null && s.isActiveAndEnabled && HitsRect(s.transform as RectTransform, start));
+            .FirstOrDefault(s => s != null && s.isActiveAndEnabled && Hit.Contains(s.transform as RectTransform, start));
         if (scroll != null)
         {
             scroll.Scroll(y2 - y1);
@@ -187,13 +187,6 @@ public static class Program
         }
         Input.ReleaseMouse(button);
         Player.Frame();
-    }
-
-    private static bool HitsRect(RectTransform rt, Vector2 screen)
-    {
-        Vector3 local = rt.InverseTransformPoint(Camera.main.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0)));
-        Rect r = rt.rect;
-        return local.x >= r.x && local.x <= r.x + r.width && local.y >= r.y && local.y <= r.y + r.height;
     }
 
     /// <summary>Each active object under the path: its path, its text, its tilt when rotated, and a collider's screen centre.</summary>

@@ -105,10 +105,11 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    internal static class Hit
+    /// <summary>Host hook: hit-tests UI rectangles on the main camera.</summary>
+    public static class Hit
     {
         /// <summary>Whether a screen point lies inside a RectTransform's rectangle on the main camera.</summary>
-        internal static bool Contains(RectTransform rt, Vector2 screen)
+        public static bool Contains(RectTransform rt, Vector2 screen)
         {
             Camera cam = Camera.main;
             if (cam == null)
