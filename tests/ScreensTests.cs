@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -337,27 +336,19 @@ namespace Tests
         }
 
         [Fact]
-        public void AToastHoldingAWebAddressOpensErrorUIInstead()
+        public void AFailedRequestsToastOpensErrorUIWhenItsTextHoldsAWebAddress()
         {
-            GameCtrl ctrl = new GameObject("GameCtrl").AddComponent<GameCtrl>();
-            ctrl.errorUI = new GameObject("ErrorUI");
-            ctrl.errorUI.SetActive(false);
-            ToastUI toast = new GameObject("ToastUI").AddComponent<ToastUI>();
-            toast.textTitle = new GameObject("textTitle").AddComponent<Text>();
-            toast.textContent = new GameObject("textContent").AddComponent<Text>();
-            try
+            using (var game = new GameProcess(settings: new { failing_routes = new[] { "game/poolgold/info" } }))
             {
-                toast.Init("网络异常，详见 http://example.com/help", "", 3f);
-                Assert.True(ctrl.errorUI.activeSelf);
-                Assert.Equal("", toast.textContent.text);
+                game.Do("wait 1");
+                Assert.Equal("网络连接失败", game.Text(Toast + "/textContent"));
+                Assert.False(game.Visible("Canvas/ErrorUI"));
             }
-            finally
+            using (var game = new GameProcess(settings: new { failing_routes = new[] { "game/poolgold/info" }, network_error = "failed to connect to https://api.example.com" }))
             {
-                foreach (Component c in new Component[] { ctrl, toast, toast.textTitle, toast.textContent })
-                {
-                    UnityEngine.Object.DestroyImmediate(c.gameObject);
-                }
-                UnityEngine.Object.DestroyImmediate(ctrl.errorUI);
+                game.Do("wait 1");
+                Assert.False(game.Visible(Toast));
+                Assert.True(game.Visible("Canvas/ErrorUI"));
             }
         }
 

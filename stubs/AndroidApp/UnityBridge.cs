@@ -114,10 +114,10 @@ namespace AndroidApp
             switch ((string)call["action_name"])
             {
                 case "requestNet":
-                    // A route listed under failing_routes fails as an unreachable network would.
+                    // A route listed under failing_routes fails as an unreachable network would, with network_error's text.
                     if (settings["failing_routes"]?.Any(r => (string)r == (string)call["route_path"]) == true)
                     {
-                        error = "网络连接失败";
+                        error = (string)settings["network_error"] ?? "网络连接失败";
                         break;
                     }
                     data = Server.Handle((string)call["route_path"], call["params_data"] as JObject);
