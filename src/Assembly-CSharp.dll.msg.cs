@@ -32,13 +32,13 @@ public class PayListS2C
 {
     public class Item
     {
-        private int id;
-        private int gold;
-        private float amount;
-        private string desc;
+        public int id;
+        public int gold;
+        public float amount;
+        public string desc;
     }
 
-    public PayListS2C.Item list;
+    public PayListS2C.Item[] list;
     public int day_times;
     public float amount;
     public int gold;
@@ -122,7 +122,8 @@ public class RankAdvanceInfoS2C
                 stage = this.stage,
                 reward = this.reward,
                 praise = this.praise,
-                is_praise = this.is_praise
+                is_praise = this.is_praise,
+                score = this.score
             };
         }
         public int uid;

@@ -106,7 +106,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
             handler = handler,
             params_data = data
         };
-        AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
         javaClass.CallStatic(NativeDef.ANDROID_EXEC_ACTION, JsonConvert.SerializeObject(callData));
     }
 
@@ -118,7 +118,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
             action_name = actionName,
             handler = handler,
         };
-        AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
         javaClass.CallStatic(NativeDef.ANDROID_EXEC_ACTION, JsonConvert.SerializeObject(callData));
     }
 
@@ -135,7 +135,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
             handler = handler,
             params_data = data
         };
-        AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
         javaClass.CallStatic(NativeDef.ANDROID_EXEC_ACTION, JsonConvert.SerializeObject(callData));
     }
 
@@ -148,7 +148,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
             handler = handler,
             params_data = null
         };
-        AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
         javaClass.CallStatic(NativeDef.ANDROID_EXEC_ACTION, JsonConvert.SerializeObject(callData));
     }
 
@@ -164,7 +164,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
             handler = handler,
             params_data = null
         };
-        AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
         Debug.Log("------------------ExecAndroidAction 1111");
         javaClass.CallStatic(NativeDef.ANDROID_EXEC_ACTION, JsonConvert.SerializeObject(callData));
         Debug.Log("------------------ExecAndroidAction 22222");
@@ -180,7 +180,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
             params_data = data
         };
 
-        AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(NativeDef.ANDROID_CLASS);
         javaClass.CallStatic(NativeDef.ANDROID_EXEC_ACTION, JsonConvert.SerializeObject(callData));
     }
 

@@ -50,7 +50,7 @@ public class AudioCtrl : MonoBehaviour
         var asource =  Instantiate<AudioSource>(effectsAS, this.transform);
         asource.clip = merge;
         asource.Play();
-        Destroy(asource, asource.clip.length);
+        Destroy(asource.gameObject, asource.clip.length);
     }
 
     public void PlayRewardAudio()
@@ -58,7 +58,7 @@ public class AudioCtrl : MonoBehaviour
         var asource = Instantiate<AudioSource>(effectsAS, this.transform);
         asource.clip = reward;
         asource.Play();
-        Destroy(asource, asource.clip.length);
+        Destroy(asource.gameObject, asource.clip.length);
     }
 
     public void PlayWinAudio()
@@ -66,7 +66,7 @@ public class AudioCtrl : MonoBehaviour
         var asource = Instantiate<AudioSource>(effectsAS, this.transform);
         asource.clip = win;
         asource.Play();
-        Destroy(asource, asource.clip.length);
+        Destroy(asource.gameObject, asource.clip.length);
     }
 
 

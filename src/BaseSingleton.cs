@@ -52,6 +52,11 @@ public abstract class BaseSingleton<T> : MonoBehaviour where T : BaseSingleton<T
 
     private void OnDestroy()
     {
+        // A second instance that destroys itself in Awake leaves the live one in place.
+        if (_instance != this)
+        {
+            return;
+        }
         _destroyed = true;
         _instance = default(T);
     }

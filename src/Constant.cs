@@ -7,7 +7,7 @@ using UnityEngine;
 public static class Constant
 {
     public const string GAME_NAME = "开心拼图";
-    public const string SERVER_URL = "http://api.puzzle-game.example/";
+    public const string SERVER_URL = "https://api.puzzle-game.example/";
 
     /*--------------------------------------- 测试数据 -------------------------------------*/
     public const string TEST_CHANNEL = "unity_editor_channel";
@@ -53,7 +53,7 @@ public static class Constant
     //Event
     public const string EVENT_CLOSE_RED_SHOW_INSTER_AD = "CloseShowInsterAd";
 
-    public const string oss = "http://m.puzzle-cdn.example/pintu/mapData-1.json";
+    public const string oss = "https://m.puzzle-cdn.example/pintu/mapData-1.json";
 
     public enum TileMode
     {
@@ -94,7 +94,7 @@ public static class Constant
         int factor = (int)System.Math.Pow(10, digits);
         double newNum = System.Math.Floor(num * factor) / factor;
 
-        return string.Format("{0:F}", newNum);
+        return newNum.ToString("F" + digits);
     }
 
     //时间戳转DateTime字符串

@@ -32,8 +32,9 @@ public class EventBus
     {
         if (_dic.ContainsKey(eventName))
         {
-            // Null listeners are skipped. An unknown event does nothing.
-            _dic[eventName].ForEach(x => x?.Invoke(eventData));
+            // Null listeners are skipped. An unknown event does nothing. A copy is walked, so a
+            // listener may add or remove listeners while the event is emitted.
+            new List<Action<object>>(_dic[eventName]).ForEach(x => x?.Invoke(eventData));
         }
     }
         
@@ -44,7 +45,7 @@ public class EventBus
     {
         if (_dic.ContainsKey(eventName))
         {
-            _dic[eventName].ForEach(x => x?.Invoke(eventData));
+            new List<Action<object>>(_dic[eventName]).ForEach(x => x?.Invoke(eventData));
             // Drops the whole entry, including listeners added during the emit.
             RemoveAllListener(eventName);
         }

@@ -94,7 +94,7 @@ public class GameConfS2C
     {
         JObject json = JObject.Parse(full_ad_conf);
         FullAdRateConfItem rewardFullAd = new FullAdRateConfItem();
-        rewardFullAd.rate = json["restart"]["rate"].Value<int>();
+        rewardFullAd.rate = json["restart"]["rate"].Value<float>();
         rewardFullAd.delay = json["restart"]["delay"].Value<int>();
         return rewardFullAd;
     }
@@ -105,7 +105,7 @@ public class GameConfS2C
     {
         JObject json = JObject.Parse(full_ad_conf);
         FullAdRateConfItem rewardFullAd = new FullAdRateConfItem();
-        rewardFullAd.rate = json["restart_over"]["rate"].Value<int>();
+        rewardFullAd.rate = json["restart_over"]["rate"].Value<float>();
         rewardFullAd.delay = json["restart_over"]["delay"].Value<int>();
         return rewardFullAd;
     }

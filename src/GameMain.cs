@@ -1717,12 +1717,12 @@ public class GameMain : MonoBehaviour {
     {
         Debug.Log("----------------CheckShowInsterAd inster_ad_conf Count " + ty);
 
-        GameConfS2C.InsterAdConfItem adConfData = configData.GetInsterAdConfData().Find(f =>
+        GameConfS2C.InsterAdConfItem adConfData = configData?.GetInsterAdConfData().Find(f =>
         {
             return f.id == (int)ty + 1;
         });
 
-        if (UnityEngine.Random.Range(0f, 1f) >= adConfData.rate)
+        if (adConfData == null || UnityEngine.Random.Range(0f, 1f) >= adConfData.rate)
             return false;
         
         LeanTween.delayedCall(adConfData.delay * 0.001f, () =>

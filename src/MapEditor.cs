@@ -96,11 +96,10 @@ public class MapEditor : MonoBehaviour
                     if (tileArray[i].numName == tileArray[j].numName)
                     {
                         tileArray[i].twinsTile = tileArray[j];
-                        // A number past the slot count ends the whole pairing pass, not only this
-                        // tile.
+                        // A number past the slot count gets no slot; the other tiles are still paired.
                         if (int.Parse(tileArray[i].numName) - 1 >= mainTileArray.Length)
                         {
-                            return;
+                            continue;
                         }
                         mainTileArray[int.Parse(tileArray[i].numName) - 1] = tileArray[i];
                     }
@@ -119,7 +118,7 @@ public class MapEditor : MonoBehaviour
     public void OnNumNameEndEdit(string s)
     {
         // lastTempObj stays null until the first click hits a part or a tile.
-        if (lastTempObj.tag == "Tile")
+        if (lastTempObj != null && lastTempObj.tag == "Tile")
         {
             // The matching key and the visible label change together, so what is shown is what
             // snaps.
@@ -349,9 +348,9 @@ public class MapEditor : MonoBehaviour
             model.GetComponent<Model>().partArray[i].transform.parent = model.transform;
         }
         Vector3 tempPartOffset = new Vector3();
-        Vector3 maxPosition = new Vector3();
-        // Both bounds start at zero, so the box always contains the origin.
-        Vector3 minPosition = new Vector3();
+        // The bounds start empty, so only the parts make up the box.
+        Vector3 maxPosition = new Vector3(float.MinValue, float.MinValue, 0);
+        Vector3 minPosition = new Vector3(float.MaxValue, float.MaxValue, 0);
         for (int i = 0; i < model.transform.childCount; i++)
         {
             Transform _childTran = model.transform.GetChild(i).transform;

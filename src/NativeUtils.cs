@@ -99,7 +99,7 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showClickEcpmTask");
     }
     /* 展示(弹窗任务)新弹窗*/
@@ -109,7 +109,7 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showPopEcpmTask");
     }
 
@@ -123,12 +123,12 @@ public class NativeUtils
 
     public static void ShowShanhuAd()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showShanhuAd");
     }
     public static void HideShanhuAd()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("hideShanhuAd");
     }
 
@@ -138,7 +138,7 @@ public class NativeUtils
     /// <returns></returns>
     public static bool IsShanhuTaskValid()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return Constant.IntToBool(unity.CallStatic<int>("isShanhuTaskValid"));
     }
 
@@ -149,7 +149,7 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showShanhuTask");
     }
 
@@ -160,7 +160,7 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showRewardTaskList");
     }
 
@@ -171,7 +171,7 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showCbdTaskList");
     }
 
@@ -182,7 +182,7 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showXianWan");
     }
 
@@ -193,27 +193,27 @@ public class NativeUtils
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showDD");
     }
 
     public void ShowToastMsg(string data)
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showToastMsg", data);
     }
 
     /* 获取当前用户设备唯一识别ID */
     public static string GetUID()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<string>("getUID");
     }
 
     /* 获取游戏配置信息(原有getConfig方法) */
     public static JObject GetConfig()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         var config = unity.CallStatic<string>("getConfig");
         return config != null ? JObject.Parse(config) : null;
     }
@@ -221,7 +221,7 @@ public class NativeUtils
     /* 获取用户信息 */
     public static JObject GetUserInfo()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         var userInfo = unity.CallStatic<string>("getUserInfo");
         return userInfo != null ? JObject.Parse(userInfo) : null;
     }
@@ -229,14 +229,14 @@ public class NativeUtils
     /* 获取Token */
     public static string GetUserToken()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<string>("getUserToken");
     }
 
     /* 广告权限 */
     public static bool IsAdPermission()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<bool>("isAdPermission");
     }
 
@@ -246,7 +246,7 @@ public class NativeUtils
     /// <returns></returns>
     public static bool IsActiveAppAdPermission()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<bool>("isActiveAppAdPermission");
     }
     /// <summary>
@@ -254,7 +254,7 @@ public class NativeUtils
     /// </summary>
     public static void RequestActivePersmission(string pos)
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("requestActivePersmission", pos);
     }
 
@@ -264,42 +264,42 @@ public class NativeUtils
     /// <returns></returns>
     public static bool IsLogin()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<bool>("isLogin");
     }
 
     /* 上报解锁最新关卡 */
     public static void SetMaxLevel(int level)
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("setMaxLevel", level);
     }
 
     /*上报用户协议*/
     public static void ShowXieYi()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showXieYi");
     }
 
     /*用户隐私*/
     public static void ShowYinSi()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showYinSi");
     }
 
     //获取更新版本信息
     public static string GetVersionInfo()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<string>("getVersionInfo");
     }
 
     //退出游戏
     public static void AppExit()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("appExit");
     }
 
@@ -324,13 +324,13 @@ public class NativeUtils
     //插屏广告是否准备好
     public static bool IsInstlAdReady()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<bool>("IsInstlAdReady");
     }
     //信息流广告是否准备好
     public static bool IsFlowAdReady()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<bool>("isFlowAdReady");
     }
 
@@ -342,54 +342,54 @@ public class NativeUtils
         {
             return;
         }
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showFlowAd", data);
     }
 
     // 隐藏广告
     public static void HideFlowAd(string data = "")
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("hideFlowAd", data);
     }
 
     // 展示banner广告
     public static void ShowBannerAd(string data = "")
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showBannerAd", data);
     }
 
     // 隐藏banner广告
     public static void HideBannerAd(string data = "")
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("hideBannerAd", data);
     }
 
     // 供游戏展示开屏广告, 广告加载成功之后自然展示, 失败则无回调
     public static void ShowSplashAd(string data = "")
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("showSplashAd", data);
     }
 
     // 供游戏隐藏开屏广告
     public static void HideSplash()
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("hideSplash");
     }
 
     //打点
     public static void ReportAppLog(string eventName, string data = null)
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("reportAppLog", eventName, data);
     }
     public static string IsRedConfig(string data)
     {
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         return unity.CallStatic<string>("isRedConfig", data);
     }
 
@@ -400,7 +400,7 @@ public class NativeUtils
             return;
         }
 
-        var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("setVibrator", time);
     }
 

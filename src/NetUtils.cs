@@ -119,7 +119,7 @@ public class NetUtils : BaseSingleton<NetUtils> {
             handler = key,
             params_data = data,
         }; 
-        AndroidJavaClass Unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        using AndroidJavaClass Unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         Unity.CallStatic("postMessage", JsonConvert.SerializeObject(reqData));
     }
     #endregion
@@ -145,7 +145,7 @@ public class NetUtils : BaseSingleton<NetUtils> {
 
     IEnumerator LoadImage(string url, Action<Sprite> onComplete) {
         var startTime = Time.time;
-        var unityWeb = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET);
+        using var unityWeb = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET);
         unityWeb.downloadHandler = new DownloadHandlerTexture();
         yield return unityWeb.SendWebRequest();
 
@@ -192,7 +192,7 @@ public class NetUtils : BaseSingleton<NetUtils> {
                 formData.Add(new MultipartFormDataSection(kv.Key, kv.Value));
             }
         }
-        var unityWeb = UnityWebRequest.Post(url, formData);
+        using var unityWeb = UnityWebRequest.Post(url, formData);
         var contentType = unityWeb.uploadHandler?.contentType;
         
         yield return unityWeb.SendWebRequest();
@@ -228,7 +228,7 @@ public class NetUtils : BaseSingleton<NetUtils> {
         var startTime = Time.time;
         url = MakeRequestURL(url, @params);
         Debug.Log($"{TAG}DoDownloadFile: {url}");
-        var unityWeb = UnityWebRequest.Get(url);
+        using var unityWeb = UnityWebRequest.Get(url);
         yield return unityWeb.SendWebRequest();
 
         if(unityWeb.isDone){

@@ -28,6 +28,7 @@ public class PadUserInfo : MonoBehaviour
         EventBus.GetInstance().AddListener(EventDef.UPDATE_USER_GOLD, OnUpdateGold);
         EventBus.GetInstance().AddListener(EventDef.UPDATE_USER_MONEY, OnUpdateMoney);
         EventBus.GetInstance().AddListener(EventDef.UPDATE_MONEY_EXCHANGE_RATE, OnUpdateMoneyExchangeRate);
+        EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_SUCCESS, OnLoginSuccess);
         EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_FAIL, OnLoginFail);
         // The withdraw screen is closed first, then the WeChat login screen is opened with
         // withdrawUI's transform passed to it.

@@ -73,6 +73,7 @@ public class PoolGoldUI : MonoBehaviour
             GameCtrl.GetInstance().OpenReceiveCompleteUI(uiParams);
         }, (string msg) =>
         {
+            GameCtrl.GetInstance().OpenToastUI(msg);
         });
     }
 
@@ -99,6 +100,7 @@ public class PoolGoldUI : MonoBehaviour
                 RefreshUI(JsonUtility.FromJson<PoolGoldInfoS2C>(JsonUtility.ToJson(res.data)));
             }, (string msg) =>
             {
+                GameCtrl.GetInstance().OpenToastUI(msg);
             });
 
         }, (string error) =>

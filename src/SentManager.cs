@@ -30,7 +30,7 @@ public class SentManager : MonoBehaviour
     IEnumerator LoadStart(string url, Action<Sprite> onComplete)
     {
         double startTime = Time.time;
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         if (www != null && string.IsNullOrEmpty(www.error))
         {
@@ -43,6 +43,10 @@ public class SentManager : MonoBehaviour
             }
             startTime = Time.time - startTime;
             Debug.Log("WWW加载用时:" + startTime);
+        }
+        else if (onComplete != null)
+        {
+            onComplete(null);
         }
     }
 

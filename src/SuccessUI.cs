@@ -149,7 +149,7 @@ public class SuccessUI : MonoBehaviour
                 Reward(RewardMode.free);
             }, (string error) =>
             {
-
+                GameCtrl.GetInstance().OpenToastUI(error);
             });
         }
         else

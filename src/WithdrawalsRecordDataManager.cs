@@ -100,9 +100,9 @@ public class WithdrawalsRecordDataManager
             {
                 WithdrawalsRecordUI.GetInstance().SetShowNoRecordText(res.data == null || res.data.Length == 0);
             }
-            // An empty result leaves the cache as it was and emits neither success nor the
-            // open-panel event.
-            if (res.data == null || res.data.Length == 0)
+            // An empty result, or one for a tab no longer shown, leaves the cache as it was and
+            // emits neither success nor the open-panel event; that tab asks again when chosen.
+            if (res.data == null || res.data.Length == 0 || status != WithdrawalsRecordUI.GetInstance().RECORD_STATUS)
             {
                 return;
             }

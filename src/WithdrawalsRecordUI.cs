@@ -28,6 +28,10 @@ public class WithdrawalsRecordUI : MonoBehaviour
     [HideInInspector]
     public RecordStatus RECORD_STATUS;
     private Vector2 svvcV2;
+    /// <summary>
+    /// True while a next-page request is on its way; closing the screen drops it.
+    /// </summary>
+    private bool isLoadingNextPage;
 
     public static WithdrawalsRecordUI GetInstance()
     {
@@ -80,6 +84,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
         // reloads from page 1.
         this.ClearList();
         this.InitUIPage();
+        this.isLoadingNextPage = false;
         EventBus.GetInstance()?.RemoveListener(EventDef.LOAD_WITHDRAW_RECORD_DATA_SUCCESS, this.OnLoadDataSuccess);
         WithdrawalsRecordDataManager.GetInstance().ClearAllRankingData(); // 清除排行数据缓存
     }
@@ -208,6 +213,12 @@ public class WithdrawalsRecordUI : MonoBehaviour
 
     private void LoadAddListData(RecordStatus recordStatus, string url, WithdrawRecordPanel panel)
     {
+        // One next-page request at a time, so a second drag does not ask for the same page again.
+        if (this.isLoadingNextPage)
+        {
+            return;
+        }
+        this.isLoadingNextPage = true;
         PayHistoryC2S data = new PayHistoryC2S
         {
             page = this.uiPageA[recordStatus.GetHashCode()] + 1
@@ -217,6 +228,12 @@ public class WithdrawalsRecordUI : MonoBehaviour
         
         NetUtils.Instance.PostRequest<PayHistoryC2S, PayHistoryS2C[]>(url, data, (res) =>
         {
+            // The screen was closed meanwhile: its lists and counters start over from page 1.
+            if (!this.isLoadingNextPage)
+            {
+                return;
+            }
+            this.isLoadingNextPage = false;
             if (res.code != 0)
             {
                 GameCtrl.GetInstance().OpenToastUI(res.msg, "", 3f);
@@ -243,7 +260,8 @@ public class WithdrawalsRecordUI : MonoBehaviour
             }
         }, (msg) =>
         {
-
+            this.isLoadingNextPage = false;
+            GameCtrl.GetInstance().OpenToastUI(msg, "", 3f);
         });
     }
 
@@ -268,8 +286,8 @@ public class WithdrawalsRecordUI : MonoBehaviour
                 HideAllPanel();
             }
             // Registered before the Emit, so the open event raised from the refresh reply is
-            // caught.
-            EventBus.GetInstance().AddListener("--open-withdraw-record-panel--", (object o) => {
+            // caught. It replaces one still waiting for an earlier tab.
+            EventBus.GetInstance().AddOnlyListener("--open-withdraw-record-panel--", (object o) => {
                 ShowPanel(recordStatus);
                 if (toastUI != null)
                 {

@@ -176,8 +176,9 @@ namespace Tests
             editor.Do("tap " + Menu + "moveBtn");
             c = editor.Centres(Model);
             var parts = c.Where(kv => !kv.Key.Contains("/tile")).Select(kv => kv.Value).ToList();
-            // Each part is 200 px wide: the span's middle is the screen's (540).
+            // Each part is 200 px wide: the span's middle is the screen's (540, 960), though all lay above it.
             Assert.Equal(540, (parts.Min(p => p.x) + parts.Max(p => p.x)) / 2);
+            Assert.Equal(960, (parts.Min(p => p.y) + parts.Max(p => p.y)) / 2);
             Assert.Equal(new[] { "part1", "part2", "part3" }, Parts(editor));
         }
     }

@@ -102,6 +102,8 @@ namespace Tests
             Assert.InRange((parts.Min(p => p.y) + parts.Max(p => p.y)) / 2, 957, 963);
             Assert.Contains("\"route_path\":\"game/stage/success\",\"handler\"", game.Log);
             Assert.Equal("普通领取 <color=#ffe571>100</color> 金币", game.Text("Canvas/SuccessUI/goldNumText"));
+            // Each sound's copy is gone once it has played.
+            Assert.DoesNotContain(game.Show("AudioCtrl(Clone)"), l => l.Contains("effectsAS(Clone)"));
         }
 
         [Fact]

@@ -93,6 +93,12 @@ namespace Tests
             sent.AddComponent<SentManager>();
             try
             {
+                // A second NetUtils destroys itself and leaves the live one in place.
+                NetUtils live = NetUtils.Instance;
+                new GameObject().AddComponent<NetUtils>();
+                Player.Frame();
+                Assert.Same(live, NetUtils.Instance);
+
                 NetMessageS2C<ItemInfoS2C> info = Result(NetUtils.Instance.PostRequestAsync<ItemInfoC2S, ItemInfoS2C>("game/item/info",
                     new ItemInfoC2S { mode = 1, item_name = "help" }));
                 Assert.Equal(0, info.code);
@@ -130,14 +136,10 @@ namespace Tests
                 Assert.Equal(132, viaWWW.texture.width);
                 Assert.Equal(64, viaWWW.texture.height);
 
-                // SentManager only calls back with an image.
+                // A failed load calls back with no image.
                 bool called = false;
-                sentManager.LoadImageByURL(server.Url + "missing.png", s => called = true);
-                for (int i = 0; i < 10; i++)
-                {
-                    Player.Frame();
-                }
-                Assert.False(called);
+                sentManager.LoadImageByURL(server.Url + "missing.png", s => called = s == null);
+                FramesUntil(() => called);
             }
             finally
             {

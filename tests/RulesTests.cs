@@ -107,6 +107,17 @@ namespace Tests
                 bus.AddOnlyListener(only, x => heard.Add("only" + x));
                 bus.Emit(only, 6);
                 Assert.Equal(new[] { "only6" }, heard);
+
+                // A listener that removes itself while the event is emitted: the next one still hears it.
+                heard.Clear();
+                Action<object> self = null;
+                self = x => { heard.Add("self" + x); bus.RemoveListener(many, self); };
+                bus.RemoveAllListener(many);
+                bus.AddListener(many, self);
+                bus.AddListener(many, x => heard.Add("next" + x));
+                bus.Emit(many, 7);
+                bus.Emit(many, 8);
+                Assert.Equal(new[] { "self7", "next7", "next8" }, heard);
             }
             finally
             {
@@ -171,10 +182,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ToFixedFloorFloorsAndShowsTwoDecimals()
+        public void ToFixedFloorFloorsToTheDigitsAsked()
         {
             Assert.Equal("2.99", Constant.ToFixedFloor(2.999f, 2));
-            Assert.Equal("1.20", Constant.ToFixedFloor(1.25f, 1));
+            Assert.Equal("1.2", Constant.ToFixedFloor(1.25f, 1));
         }
 
         [Fact]
@@ -196,7 +207,7 @@ namespace Tests
         }
 
         [Fact]
-        public void InsterAdConfIsParsedIntoItems()
+        public void AdConfsAreParsedWithTheirRates()
         {
             GameConfS2C conf = new GameConfS2C
             {
@@ -210,6 +221,24 @@ namespace Tests
             Assert.Equal(0.3f, items[0].rate);
             Assert.Equal(4, items[1].id);
             Assert.Equal(1f, items[1].rate);
+
+            // The full-screen ad rates are probabilities too.
+            conf.full_ad_conf = "{\"restart\":{\"rate\":0.3,\"delay\":5},\"restart_over\":{\"rate\":0.6,\"delay\":0}}";
+            Assert.Equal(0.3f, conf.GetFullAdConfRestart().rate);
+            Assert.Equal(0.6f, conf.GetFullAdConfRestartOver().rate);
+        }
+
+        [Fact]
+        public void PayListRepliesAndRankCopiesKeepEveryField()
+        {
+            PayListS2C pay = Newtonsoft.Json.JsonConvert.DeserializeObject<PayListS2C>(
+                "{\"list\":[{\"id\":1,\"gold\":3000,\"amount\":0.3,\"desc\":\"a\"},{\"id\":2,\"gold\":10000,\"amount\":1,\"desc\":\"b\"}],\"day_times\":1}");
+            Assert.Equal(2, pay.list.Length);
+            Assert.Equal(10000, pay.list[1].gold);
+            Assert.Equal("b", pay.list[1].desc);
+
+            RankAdvanceInfoS2C.Item rank = new RankAdvanceInfoS2C.Item { uid = 7, rank = "3", score = 120 };
+            Assert.Equal(120, rank.Copy().score);
         }
 
         static DailySigninInfoS2C Week(int adsLeft, int signedDays)

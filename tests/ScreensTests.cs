@@ -158,6 +158,15 @@ namespace Tests
             Assert.Equal("40/1500", game.Text("Canvas/PoolGoldUI/poolGoldText"));
             Assert.False(game.Visible("Canvas/PoolGoldUI/btnInfoText"));
             Assert.Contains("tap: no active button at Canvas/PoolGoldUI/rewardBtn", game.Do("tap Canvas/PoolGoldUI/rewardBtn"));
+
+            // A raise whose request fails after the ad says so.
+            using var failing = new GameProcess(settings: new { failing_routes = new[] { "game/poolgold/scale" }, player = new { today_pool_gold = 40, scale_count = 1 } });
+            failing.Do("wait 3");
+            failing.Do("tap " + PoolBtn);
+            failing.Do("wait 0.3");
+            failing.Do("tap Canvas/PoolGoldUI/rewardBtn");
+            failing.Do("wait 0.3");
+            Assert.Equal("网络连接失败", failing.Text(Toast + "/textContent"));
         }
 
         [Fact]

@@ -297,7 +297,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         private static readonly Dictionary<string, Func<string, object[], object>> classes = new Dictionary<string, Func<string, object[], object>>();
         private readonly string className;
@@ -321,6 +321,8 @@ namespace UnityEngine
             object r = classes[className](methodName, args);
             return r == null ? default(T) : (T)Convert.ChangeType(r, typeof(T));
         }
+
+        public void Dispose() { }
     }
 }
 

@@ -194,7 +194,7 @@ namespace UnityEngine
             sections.Add(new MultipartFormFileSection(fieldName, contents, fileName, mimeType));
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly UnityWebRequest request;
 
@@ -208,5 +208,6 @@ namespace UnityEngine
         public bool isDone => request.isDone;
         public string error => request.error;
         public Texture2D texture => Images.Decode(request.downloadHandler.data);
+        public void Dispose() => request.Dispose();
     }
 }
