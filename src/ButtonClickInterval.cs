@@ -5,7 +5,7 @@ public class ButtonClickInterval : MonoBehaviour
 {
     Button btn;
     bool isClick;
-    float intervalTiem;
+    float intervalTime;
     public float intervalV = 1;
 
     void OnEnable()
@@ -16,7 +16,7 @@ public class ButtonClickInterval : MonoBehaviour
     void OnDisable()
     {
         GetBtn().onClick.RemoveListener(OnClickBtn);
-        intervalTiem = 0;
+        intervalTime = 0;
         isClick = false;
         GetBtn().interactable = true;
     }
@@ -25,10 +25,10 @@ public class ButtonClickInterval : MonoBehaviour
     {
         if (isClick)
         {
-            intervalTiem += Time.deltaTime;
-            if (intervalTiem > intervalV)
+            intervalTime += Time.deltaTime;
+            if (intervalTime > intervalV)
             {
-                intervalTiem = 0;
+                intervalTime = 0;
                 isClick = false;
                 btn.interactable = true;
             }
@@ -49,7 +49,7 @@ public class ButtonClickInterval : MonoBehaviour
         AudioCtrl.GetInstance().PlayClickAudio();
         GetBtn().interactable = false;
         isClick = true;
-        intervalTiem = 0;
+        intervalTime = 0;
     }
 
 }

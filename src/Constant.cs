@@ -34,7 +34,7 @@ public static class Constant
     public const string DAILY_SIGNIN = "game/sign/save";
     public const string REWARD_AD_CONFIG = "reward/ad";
     public const string TASK_LIST = "task/list";
-    public const string ANDOID_METHOD_POST = "postMessage";
+    public const string ANDROID_METHOD_POST = "postMessage";
     public const string USER_REDPACKET_GET = "user/redpacket/get";
     public const string STAGE_BASE_REWARD = "game/stage/base/reward";
     public const string TURNTABLE_DATA = "wheel/info";
@@ -259,7 +259,7 @@ public static class Constant
         return ret;
     }
 
-    public static string GetEventKay()
+    public static string GetEventKey()
     {
         TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
         keyL+= 57.29578f;
@@ -406,21 +406,21 @@ public static class Constant
         s = s - hour * 3600;
         Int64 minute = s / 60;
         s = s - minute * 60;
-        Int64 H = s;
+        Int64 second = s;
         string temp = "";
         if (hour > 0)
         {
-            temp = hour.ToString() + ":" + minute.ToString("00") + ":" + H.ToString("00");
+            temp = hour.ToString() + ":" + minute.ToString("00") + ":" + second.ToString("00");
         }
         if (hour == 0 && minute > 0)
         {
-            temp = minute.ToString("00") + ":" + H.ToString("00");
+            temp = minute.ToString("00") + ":" + second.ToString("00");
         }
         if (hour == 0 && minute == 0)
         {
-            temp = "00:" + H.ToString("00");
+            temp = "00:" + second.ToString("00");
         }
-        if (H < 0)
+        if (second < 0)
         {
             return "";
         }
@@ -476,12 +476,12 @@ public static class Constant
     public static bool HasShieldStr(string str)
     {
 		bool b = false;
-        List<string> socketStrList = new List<string>();
-        socketStrList.Add("http");
-        socketStrList.Add(".com");
-        for (int i = 0; i < socketStrList.Count; i++)
+        List<string> shieldStrList = new List<string>();
+        shieldStrList.Add("http");
+        shieldStrList.Add(".com");
+        for (int i = 0; i < shieldStrList.Count; i++)
         {
-			if(str.Contains(socketStrList[i])){
+			if(str.Contains(shieldStrList[i])){
 				b = true;
 			}
         }
@@ -490,15 +490,15 @@ public static class Constant
 
 	public static string ShieldStr(string str)
 	{
-		List<string> socketStrList = new List<string>();
-		socketStrList.AddRange(SERVER_URL.Split('.'));
-		socketStrList.Add("/");
-		socketStrList.Add("http");
-		socketStrList.Add(".");
-		socketStrList.Add("com");
-		for (int i = 0; i < socketStrList.Count; i++)
+		List<string> shieldStrList = new List<string>();
+		shieldStrList.AddRange(SERVER_URL.Split('.'));
+		shieldStrList.Add("/");
+		shieldStrList.Add("http");
+		shieldStrList.Add(".");
+		shieldStrList.Add("com");
+		for (int i = 0; i < shieldStrList.Count; i++)
 		{
-			str = str.Replace(socketStrList[i], "");
+			str = str.Replace(shieldStrList[i], "");
 		}
 		return str;
 	}

@@ -149,7 +149,7 @@ public class DataManager
             if (i > 0 && outlist[i].Count != outlist[0].Count)
                 break;
 
-            LevelListS2C.StagesItem jChip = new LevelListS2C.StagesItem
+            LevelListS2C.StagesItem stageItem = new LevelListS2C.StagesItem
             {
                 id = int.Parse(outlist[i][0]),
                 name = outlist[i][1],
@@ -158,8 +158,8 @@ public class DataManager
                 suction = int.Parse(outlist[i][4]),
                 weigh = 0
             };
-            CurrentLevelJoList.Add(jChip);
-            LevelJoList.Add(jChip);
+            CurrentLevelJoList.Add(stageItem);
+            LevelJoList.Add(stageItem);
         }
 
         if (MapEditor.GetInstance() != null)
@@ -187,16 +187,16 @@ public class DataManager
         // Column 0 is the code and column 2 is the text. An unknown code leaves index at 0 and
         // returns the header's column 2. Null is returned only when the table was never loaded.
         int index = 0;
-        if (!all.TryGetValue("errorData", out List<List<string>> lvl))
+        if (!all.TryGetValue("errorData", out List<List<string>> errorRows))
         {
             return null;
         }
 
-        for (int i = 1; i < lvl.Count; i++)
+        for (int i = 1; i < errorRows.Count; i++)
         {
-            if (i > 0 && lvl[i].Count != lvl[0].Count)
+            if (i > 0 && errorRows[i].Count != errorRows[0].Count)
                 break;
-            string temp = lvl[i][0];
+            string temp = errorRows[i][0];
             if (code == temp)
             {
                 index = i;
@@ -204,7 +204,7 @@ public class DataManager
             }
         }
 
-        return lvl[index][2];
+        return errorRows[index][2];
     }
     ///<summary>获取关卡数据剩余数量</summary>
     public static int GetLevelNumRemainder()

@@ -142,9 +142,9 @@ public class EffectsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// toF is the starting alpha here, and the fade ends at 1. A CanvasGroup is added when missing.
+    /// fromF is the starting alpha here, and the fade ends at 1. A CanvasGroup is added when missing.
     /// </summary>
-    public static LTDescr FadeIn(GameObject obj, float time, Action callBack = null, float toF = 0)
+    public static LTDescr FadeIn(GameObject obj, float time, Action callBack = null, float fromF = 0)
     {
         CanvasGroup cGroup = obj.GetComponent<CanvasGroup>();
         if (cGroup == null)
@@ -154,7 +154,7 @@ public class EffectsManager : MonoBehaviour
 
         return LeanTween.value(obj, (val) =>{
             cGroup.alpha = val;
-        }, toF, 1, time).setEaseOutQuart().setOnComplete(()=>
+        }, fromF, 1, time).setEaseOutQuart().setOnComplete(()=>
         {
             if (callBack != null)
             {
@@ -237,7 +237,7 @@ public class EffectsManager : MonoBehaviour
     }
 
     float shakingV = 0.2f;
-    float shakingAge = 15f;
+    float shakingAngle = 15f;
 
     public void StartShakingAnimation(Transform transformBtnIcon)
     {
@@ -249,9 +249,9 @@ public class EffectsManager : MonoBehaviour
         StopShakingAnimation(transformBtnIcon);
         // A swing of -15°, +15°, -15°, 0° lasts 0.1 + 0.2 + 0.2 + 0.1 = 0.6 s. The 2 s pause is
         // tied to the object, so cancel removes it too.
-        LeanTween.rotateZ(transformBtnIcon.gameObject, -shakingAge, shakingV * 0.5f).setOnComplete(() => {
-            LeanTween.rotateZ(transformBtnIcon.gameObject, shakingAge, shakingV).setOnComplete(() => {
-                LeanTween.rotateZ(transformBtnIcon.gameObject, -shakingAge, shakingV).setOnComplete(() => {
+        LeanTween.rotateZ(transformBtnIcon.gameObject, -shakingAngle, shakingV * 0.5f).setOnComplete(() => {
+            LeanTween.rotateZ(transformBtnIcon.gameObject, shakingAngle, shakingV).setOnComplete(() => {
+                LeanTween.rotateZ(transformBtnIcon.gameObject, -shakingAngle, shakingV).setOnComplete(() => {
 
                     LeanTween.rotateZ(transformBtnIcon.gameObject, 0, shakingV * 0.5f).setOnComplete(() => {
                         LeanTween.delayedCall(transformBtnIcon.gameObject, 2, () => {

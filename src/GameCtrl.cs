@@ -138,7 +138,7 @@ public class GameCtrl : MonoBehaviour
     }
 
 
-    GameObject laseToastUI;
+    GameObject lastToastUI;
 
     List<GameObject> someUIList = new List<GameObject>();
     public void Init()
@@ -399,13 +399,13 @@ public class GameCtrl : MonoBehaviour
 
     public GameObject OpenToastUI(string msg, string title = "", float time = 3)
     {
-        if (laseToastUI != null)
+        if (lastToastUI != null)
         {
-            DestroyImmediate(laseToastUI);
+            DestroyImmediate(lastToastUI);
         }
-        laseToastUI = Instantiate(toastUIPrf, GameMain.GetInstance().mainCanvas.transform);
-        laseToastUI.GetComponent<ToastUI>().Init(msg, title, time);
-        return laseToastUI;
+        lastToastUI = Instantiate(toastUIPrf, GameMain.GetInstance().mainCanvas.transform);
+        lastToastUI.GetComponent<ToastUI>().Init(msg, title, time);
+        return lastToastUI;
     }
 
     public void CloseToastUI(GameObject obj)
@@ -456,11 +456,11 @@ public class GameCtrl : MonoBehaviour
         };
     }
 
-    public void OpenReceiveCompleteUI(ReceiveCompleteUI.UIParams jo)
+    public void OpenReceiveCompleteUI(ReceiveCompleteUI.UIParams uiParams)
     {
-        Debug.Log("------------------------OpenReceiveCompleteUI jo " + jo.ToString());
+        Debug.Log("------------------------OpenReceiveCompleteUI jo " + uiParams.ToString());
         receiveCompleteUI.gameObject.SetActive(true);
-        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(jo);
+        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(uiParams);
     }
     public void CloseReceiveCompleteUI()
     {
@@ -472,7 +472,7 @@ public class GameCtrl : MonoBehaviour
         settingUI.gameObject.GetComponent<SettingUI>().Init(new SettingUI.UIParams()
         {
             isAudio = GameMain.GetInstance().IsAudio,
-            isVidrator = GameMain.GetInstance().IsVidrator,
+            isVibrator = GameMain.GetInstance().IsVibrator,
             version = NativeUtils.GetVersionInfo(),
             email = "support@mail.example"
         });

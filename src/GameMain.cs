@@ -20,15 +20,15 @@ public class GameMain : MonoBehaviour {
 
     bool isFastLoad = true;
     bool isAudio = true;
-    bool isVidrator = true;
+    bool isVibrator = true;
     GameObject model;
 
     private Vector3 offset;
-    bool isDrage = false;
+    bool isDragging = false;
     bool isSuccess = false;
     Tile[] tileArray;
     Tile[] mainTileArray;
-    Tile[] drageTileArray;
+    Tile[] dragTileArray;
     float[] tileDistanceArray;
     float moveTime = 0.05f;
     float tile_distance = 0.5f;
@@ -55,7 +55,7 @@ public class GameMain : MonoBehaviour {
     /// </summary>
     int prestoreLevel = 1;
 
-    static float NEXT_LEVEL_AD_INTERAL_TIME = 40;
+    static float NEXT_LEVEL_AD_INTERVAL_TIME = 40;
     public static int AD_FULL_VIDEO_SPLASH_STAGE = -1;
     public static int AD_FULL_VIDEO_SPLASH_STAGE_START = -1;
     [HideInInspector]
@@ -84,7 +84,7 @@ public class GameMain : MonoBehaviour {
     Text amountText;
     public Image goldIcon;
     public Text goldText;
-    Text payTickteText;
+    Text payTicketText;
     public Button testBtn;
     public Button resetBtn;
     Button withdrawBtn;
@@ -105,7 +105,7 @@ public class GameMain : MonoBehaviour {
     float m = 0;
     float quality1 = 0;
     float quality2 = 0;
-    float aDTime = 0;
+    float adTime = 0;
 
     GameConfS2C configData;
     int levelDataIndex = 0;
@@ -191,17 +191,17 @@ public class GameMain : MonoBehaviour {
         }
     }
 
-    public bool IsVidrator
+    public bool IsVibrator
     {
         get
         {
-            this.isVidrator = Constant.IntToBool(PlayerPrefs.GetInt("isVidrator", Constant.BoolToInt(this.isVidrator)));
-            return this.isVidrator;
+            this.isVibrator = Constant.IntToBool(PlayerPrefs.GetInt("isVidrator", Constant.BoolToInt(this.isVibrator)));
+            return this.isVibrator;
         }
         set
         {
             PlayerPrefs.SetInt("isVidrator", Constant.BoolToInt(value));
-            this.isVidrator = value;
+            this.isVibrator = value;
         }
     }
 
@@ -334,7 +334,7 @@ public class GameMain : MonoBehaviour {
         amountText = numInfo.transform.Find("amountText").GetComponent<Text>();
         goldText = numInfo.transform.Find("goldText").GetComponent<Text>();
         goldIcon = goldText.transform.Find("goldIcon").GetComponent<Image>();
-        payTickteText = numInfo.transform.Find("payTicketText").GetComponent<Text>();
+        payTicketText = numInfo.transform.Find("payTicketText").GetComponent<Text>();
         withdrawBtn = numInfo.transform.Find("withdrawBtn").GetComponent<Button>();
         rewardBtn = numInfo.transform.Find("rewardBtn").GetComponent<Button>();
         settingBtn = gameMenu.transform.Find("settingBtn").GetComponent<Button>();
@@ -514,13 +514,13 @@ public class GameMain : MonoBehaviour {
         if (jo != null && !Constant.IsNullStr(jo.ToString()))
         {
             Load_advance_level = jo.pre_load_stage;
-            NEXT_LEVEL_AD_INTERAL_TIME = jo.full_video_duration;
+            NEXT_LEVEL_AD_INTERVAL_TIME = jo.full_video_duration;
             isShowProtocol = Constant.IntToBool(jo.show_protocol);
             isDisagreeProtocolExit = Constant.IntToBool(jo.disagree_protocol_exit);
             isOpenInstallPermission = Constant.IntToBool(jo.is_open_install_permission);
             withdrawStage = jo.withdraw_stage;
             AD_FULL_VIDEO_SPLASH_STAGE = jo.full_video_step_stage;
-            promptBtn.SetRewardelpNum( jo.reward_help);
+            promptBtn.SetRewardHelpNum( jo.reward_help);
             prestoreLevel = jo.prestore_level;
         }
 
@@ -550,7 +550,7 @@ public class GameMain : MonoBehaviour {
             onlineREGroup.gameObject.SetActive(false);
             btnGroup.gameObject.SetActive(false);
             withdrawBtn.gameObject.SetActive(false);
-            payTickteText.gameObject.SetActive(false);
+            payTicketText.gameObject.SetActive(false);
             rewardBtn.gameObject.SetActive(false);
             signInBtn.gameObject.SetActive(false);
             mainCanvas.transform.Find("lowBar/myButton").gameObject.SetActive(false);
@@ -585,9 +585,9 @@ public class GameMain : MonoBehaviour {
         }
         DailySigninInfoC2S reqData = new DailySigninInfoC2S();
         BaseSingleton<NetUtils>.Instance.PostRequest("game/sign/info", reqData, (NetMessageS2C<DailySigninInfoS2C> res) => {
-            int strDate = DailySignInUI.GetDate(res.data);
-            Debug.Log("---------------------------today " + strDate);
-            if (strDate > 0 && res.data.sign_list[strDate - 1].status == false)
+            int today = DailySignInUI.GetDate(res.data);
+            Debug.Log("---------------------------today " + today);
+            if (today > 0 && res.data.sign_list[today - 1].status == false)
             {
                 GameCtrl.GetInstance().OpenDailySignInUI(res.data);
             }
@@ -711,7 +711,7 @@ public class GameMain : MonoBehaviour {
             DataManager.LoadMapData(ab);
             LoadGameConfig(ab);
             DataManager.GetABName(LevelDataIndex);
-            LoadABs2(jo, OnLoadBundlesComplete);
+            LoadABs(jo, OnLoadBundlesComplete);
         }, error =>
         {
             errorText.enabled = true;
@@ -793,7 +793,7 @@ public class GameMain : MonoBehaviour {
     /// <summary>
     /// 加载关卡需要的资源图片
     /// </summary>
-    private void LoadABs2(LevelListS2C.StagesItem[] jo, System.Action onComplete = null)
+    private void LoadABs(LevelListS2C.StagesItem[] jo, System.Action onComplete = null)
     {
         levelSum = 0;
         DataManager.ClearImageAsset();
@@ -812,74 +812,74 @@ public class GameMain : MonoBehaviour {
 
     private LevelListS2C.StagesItem[] StagesItemDistinct(LevelListS2C.StagesItem[] listJo)
     {
-        List<LevelListS2C.StagesItem> datarows2 = new List<LevelListS2C.StagesItem>();
-        bool datasetf = false;
+        List<LevelListS2C.StagesItem> distinctRows = new List<LevelListS2C.StagesItem>();
+        bool isDuplicate = false;
         for (int i = 0; i < listJo.Length; i++)
         {
-            if (datarows2.Count.Equals(-1))
+            if (distinctRows.Count.Equals(-1))
             {
-                datarows2.Add(listJo[i]);
+                distinctRows.Add(listJo[i]);
             }
             else
             {
-                datasetf = false;
-                for (int j = 0; j < datarows2.Count; j++)
+                isDuplicate = false;
+                for (int j = 0; j < distinctRows.Count; j++)
                 {
-                    if (listJo[i].res_path.Equals(datarows2[j].res_path))
+                    if (listJo[i].res_path.Equals(distinctRows[j].res_path))
                     {
-                        datasetf = true;
+                        isDuplicate = true;
                         break;
                     }
                 }
 
-                if (!datasetf)
+                if (!isDuplicate)
                 {
-                    datarows2.Add(listJo[i]);
+                    distinctRows.Add(listJo[i]);
                 }
             }
         }
-        return datarows2.ToArray();
+        return distinctRows.ToArray();
     }
 
     private JObject JsonDistinct(JObject listJo)
     {
-        var datarows2 = new JObject();
-        bool datasetf = false;
+        var distinctRows = new JObject();
+        bool isDuplicate = false;
 
         foreach (var val in listJo)
         {
-            if (datarows2.Count.Equals(-1))
+            if (distinctRows.Count.Equals(-1))
             {
-                datarows2.Add(val);
+                distinctRows.Add(val);
             }
             else
             {
-                datasetf = false;
+                isDuplicate = false;
                 foreach (var val2 in listJo)
                 {
                     if (val.Value.Value<string>("res_path").Equals(val2.Value.Value<string>("res_path")))
                     {
-                        datasetf = true;
+                        isDuplicate = true;
                         break;
                     }
                 }
 
-                if (datasetf == false)
+                if (isDuplicate == false)
                 {
-                    datarows2.Add(val);
+                    distinctRows.Add(val);
                 }
             }
         }
-        return datarows2;
+        return distinctRows;
     }
 
-    AssetBundleMagic.Progress p;
+    AssetBundleMagic.Progress downloadProgress;
     private int levelSum = 0;
     private GameInfoS2C userGameData;
 
     private void DownloadLevelRes(LevelListS2C.StagesItem[] jo, int i, string iName, Action onComplete)
     {
-        p = AssetBundleMagic.DownloadBundle(iName, ab2 =>
+        downloadProgress = AssetBundleMagic.DownloadBundle(iName, ab2 =>
         {
             DataManager.SetImageAsset(iName, ab2);
             levelSum++;
@@ -921,10 +921,10 @@ public class GameMain : MonoBehaviour {
         }
 
         goldText.text = (jo.total_gold - jo.used_gold) + "";
-        payTickteText.text = Constant.ConvertToKMG(jo.total_coupon - jo.used_coupon, 2);
+        payTicketText.text = Constant.ConvertToKMG(jo.total_coupon - jo.used_coupon, 2);
         amountText.text = "≈" + Constant.ToFixedFloor(jo.amount, 2) + "元";
         promptBtn.SetNumText(jo.help_count);
-        InitOnlineREBtnA(jo.red_packets);
+        InitOnlineREBtns(jo.red_packets);
         CheckShowInsterREBtn(jo);
         RefreshNextRedEnvelopeLevelText();
         doudouBtn.gameObject.SetActive(userGameData.show_doudou);
@@ -1082,7 +1082,7 @@ public class GameMain : MonoBehaviour {
         {
             if (Vector3.Distance(mainTileArray[i].transform.position, mainTileArray[i].twinsTile.transform.position) > 0.01f && Constant.GetTopPart(mainTileArray[i].transform) != Constant.GetTopPart(mainTileArray[i].twinsTile.transform))
             {
-                TileMoveTo2(mainTileArray[i], mainTileArray[i].twinsTile);
+                TileMoveTo(mainTileArray[i], mainTileArray[i].twinsTile);
                 return;
             }
         }
@@ -1222,7 +1222,7 @@ public class GameMain : MonoBehaviour {
 
     public void ResetADTime()
     {
-        aDTime = 0;
+        adTime = 0;
         canShowFullVideoAd = false;
     }
 
@@ -1240,14 +1240,14 @@ public class GameMain : MonoBehaviour {
         }
 
 
-        if (NEXT_LEVEL_AD_INTERAL_TIME > 0)
+        if (NEXT_LEVEL_AD_INTERVAL_TIME > 0)
         {
-            aDTime += Time.deltaTime;
+            adTime += Time.deltaTime;
         }
 
-        if (GameCtrl.GetInstance().loadingUI.activeSelf && p != null)
+        if (GameCtrl.GetInstance().loadingUI.activeSelf && downloadProgress != null)
         {
-            GameCtrl.GetInstance().SetLoadingProgress(p.GetProgress());
+            GameCtrl.GetInstance().SetLoadingProgress(downloadProgress.GetProgress());
         }
 
         if (Input.touchCount > 1)
@@ -1275,7 +1275,7 @@ public class GameMain : MonoBehaviour {
             {
                 if (info.transform.gameObject.CompareTag("part"))
                 {
-                    isDrage = true;
+                    isDragging = true;
                     switch (GameModeState)
                     {
                         case GameMode.nomal:
@@ -1303,7 +1303,7 @@ public class GameMain : MonoBehaviour {
                                       return;
                                   }
 
-                                  onMousebtnDownPartPos = tempObj.transform.position;
+                                  onMouseBtnDownPartPos = tempObj.transform.position;
                               }
                               break;
                     }
@@ -1329,7 +1329,7 @@ public class GameMain : MonoBehaviour {
             switch (GameModeState)
             {
                 case GameMode.nomal:
-                    if (isDrage)
+                    if (isDragging)
                     {
                         tempObj.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + offset;
                     }
@@ -1337,7 +1337,7 @@ public class GameMain : MonoBehaviour {
                     break;
                 case GameMode.lockDonePart:
                     //每帧实时兼容鼠标图标超出游戏显示范围时的处理
-                    if (isDrage)
+                    if (isDragging)
                     {
                         Vector3 v32 = RangeMousePosition(Input.mousePosition);
                         tempObj.transform.position = tempObj.transform.position + Camera.main.ScreenToWorldPoint(v32) - lastMousePosition;
@@ -1355,7 +1355,7 @@ public class GameMain : MonoBehaviour {
 
             tempObj.transform.SetSiblingIndex(tempObjSiblingIndex);
             OnMouseButtonUp(tempObj);
-            isDrage = false;
+            isDragging = false;
             tempObj = null;
             tempObjSiblingIndex = 0;
             info = new RaycastHit2D();
@@ -1400,16 +1400,16 @@ public class GameMain : MonoBehaviour {
 
     }
     Vector3 lastMousePosition;
-    Vector3 onMousebtnDownPartPos;
+    Vector3 onMouseBtnDownPartPos;
     //检测部件是否符合移动条件
     void CheckMove(GameObject part, System.Action onComplete = null)
     {
-        drageTileArray = part.GetComponentsInChildren<Tile>();
+        dragTileArray = part.GetComponentsInChildren<Tile>();
         int num = 0;
-        for (int i = 0; i < drageTileArray.Length; i++)
+        for (int i = 0; i < dragTileArray.Length; i++)
         {
-            Tile t1 = drageTileArray[i];
-            Tile t2 = drageTileArray[i].twinsTile;
+            Tile t1 = dragTileArray[i];
+            Tile t2 = dragTileArray[i].twinsTile;
             if (GameModeState == GameMode.lockDonePart)
             {
                 if (t1.transform.parent.GetComponent<Part>().lockPartList.Contains(t2.transform.parent.GetComponent<Part>())) //已锁定不再重复拼图
@@ -1436,7 +1436,7 @@ public class GameMain : MonoBehaviour {
                     {
                         break;
                     }
-                    TileMoveTo2(t2, t1);
+                    TileMoveTo(t2, t1);
 
                 }
                 else
@@ -1445,7 +1445,7 @@ public class GameMain : MonoBehaviour {
                     {
                         break;
                     }
-                    TileMoveTo2(t1, t2);
+                    TileMoveTo(t1, t2);
                 }
 
             }
@@ -1455,7 +1455,7 @@ public class GameMain : MonoBehaviour {
         {
             if ((int)HelpUI.StepNum == 0 || HelpUI.StepNum == HelpUI.HelpState.HelpStep2 || HelpUI.StepNum == HelpUI.HelpState.HelpStep3)
             {
-                tempObj.transform.position = onMousebtnDownPartPos;
+                tempObj.transform.position = onMouseBtnDownPartPos;
             }
 
             if (!tileMovePartList.Contains(part))
@@ -1470,7 +1470,7 @@ public class GameMain : MonoBehaviour {
         }
     }
 
-    void TileMoveTo2(Tile t1, Tile t2, System.Action onComplete = null)
+    void TileMoveTo(Tile t1, Tile t2, System.Action onComplete = null)
     {
 
         switch (GameModeState)
@@ -1483,7 +1483,7 @@ public class GameMain : MonoBehaviour {
                     Debug.Log("t1 - t2 " + (t1.transform.position - t2.transform.position).magnitude);
                     if ((t1.transform.position - t2.transform.position).magnitude > 0.01f)
                     {
-                        TileMoveTo2(t1, t2, onComplete);
+                        TileMoveTo(t1, t2, onComplete);
                         return;
                     }
 
@@ -1506,7 +1506,7 @@ public class GameMain : MonoBehaviour {
                     switch (GameModeState)
                     {
                         case GameMode.nomal:
-                            if (IsNOMovePart(t2))
+                            if (IsNoMovePart(t2))
                             {
                                 CheckSuccess();
                             }
@@ -1558,7 +1558,7 @@ public class GameMain : MonoBehaviour {
                     switch (GameModeState)
                     {
                         case GameMode.nomal:
-                            if (IsNOMovePart(t2))
+                            if (IsNoMovePart(t2))
                             {
                                 CheckSuccess();
                             }
@@ -1598,7 +1598,7 @@ public class GameMain : MonoBehaviour {
 
     }
 
-    bool IsNOMovePart(Tile t)
+    bool IsNoMovePart(Tile t)
     {
         Tile[] tiles = t.transform.parent.GetComponentsInChildren<Tile>();
         foreach (Tile ti in tiles)
@@ -1644,26 +1644,26 @@ public class GameMain : MonoBehaviour {
     {
         LeanTween.cancel(model);
         Vector3 v = new Vector3();
-        Vector3 yesV = new Vector3();
-        Vector3 noV = new Vector3();
+        Vector3 maxV = new Vector3();
+        Vector3 minV = new Vector3();
 
         Transform t = model.GetComponent<Model>().partArray[0].transform;
         Vector2 v1 = model.GetComponent<Model>().partArray[0].GetComponent<RectTransform>().sizeDelta;
-        yesV.x = t.TransformPoint(new Vector3(v1.x * 0.5f, 0, 0)).x;
-        yesV.y = t.TransformPoint(new Vector3(0, v1.y * 0.5f, 0)).y;
-        noV.x = t.TransformPoint(new Vector3(-v1.x * 0.5f, 0, 0)).x;
-        noV.y = t.TransformPoint(new Vector3(0, -v1.y * 0.5f, 0)).y;
+        maxV.x = t.TransformPoint(new Vector3(v1.x * 0.5f, 0, 0)).x;
+        maxV.y = t.TransformPoint(new Vector3(0, v1.y * 0.5f, 0)).y;
+        minV.x = t.TransformPoint(new Vector3(-v1.x * 0.5f, 0, 0)).x;
+        minV.y = t.TransformPoint(new Vector3(0, -v1.y * 0.5f, 0)).y;
 
         for (int i = 0; i < model.GetComponent<Model>().partArray.Length; i++)
         {
             Transform t2 = model.GetComponent<Model>().partArray[i].transform;
             Vector2 v2 = model.GetComponent<Model>().partArray[i].GetComponent<RectTransform>().sizeDelta;
-            yesV.x = t2.TransformPoint(new Vector3(v2.x * 0.5f, 0, 0)).x > yesV.x ? t2.TransformPoint(new Vector3(v2.x * 0.5f, 0, 0)).x : yesV.x;
-            yesV.y = t2.TransformPoint(new Vector3(0, v2.y * 0.5f, 0)).y > yesV.y ? t2.TransformPoint(new Vector3(0, v2.y * 0.5f, 0)).y : yesV.y;
-            noV.x = t2.TransformPoint(new Vector3(-v2.x * 0.5f, 0, 0)).x < noV.x ? t2.TransformPoint(new Vector3(-v2.x * 0.5f, 0, 0)).x : noV.x;
-            noV.y = t2.TransformPoint(new Vector3(0, -v2.y * 0.5f, 0)).y < noV.y ? t2.TransformPoint(new Vector3(0, -v2.y * 0.5f, 0)).y : noV.y;
+            maxV.x = t2.TransformPoint(new Vector3(v2.x * 0.5f, 0, 0)).x > maxV.x ? t2.TransformPoint(new Vector3(v2.x * 0.5f, 0, 0)).x : maxV.x;
+            maxV.y = t2.TransformPoint(new Vector3(0, v2.y * 0.5f, 0)).y > maxV.y ? t2.TransformPoint(new Vector3(0, v2.y * 0.5f, 0)).y : maxV.y;
+            minV.x = t2.TransformPoint(new Vector3(-v2.x * 0.5f, 0, 0)).x < minV.x ? t2.TransformPoint(new Vector3(-v2.x * 0.5f, 0, 0)).x : minV.x;
+            minV.y = t2.TransformPoint(new Vector3(0, -v2.y * 0.5f, 0)).y < minV.y ? t2.TransformPoint(new Vector3(0, -v2.y * 0.5f, 0)).y : minV.y;
         }
-        v = (yesV + noV) * 0.5f;
+        v = (maxV + minV) * 0.5f;
 
         v = -v;
         GameCtrl.GetInstance().PlaySuccessEffect();
@@ -1679,7 +1679,7 @@ public class GameMain : MonoBehaviour {
         CheckShowOnlineREBtns(userInfo);
     }
 
-    public void InitOnlineREBtnA(GameInfoS2C.RedPacketsInfo[] uiData)
+    public void InitOnlineREBtns(GameInfoS2C.RedPacketsInfo[] uiData)
     {
         int subNum = uiData.Length - onlineREGroup.transform.childCount;
         if (subNum != 0)
@@ -1710,7 +1710,7 @@ public class GameMain : MonoBehaviour {
 
     void CheckShowOnlineREBtns(GameInfoS2C data)
     {       
-        InitOnlineREBtnA(data.red_packets);
+        InitOnlineREBtns(data.red_packets);
     }
 
     public bool CheckShowInsterAd(GameConfS2C.InsterAdPosType ty, System.Action<JObject> onComplete = null)
@@ -1732,10 +1732,10 @@ public class GameMain : MonoBehaviour {
         return true;
     }
 
-    public void LoadLevelList(int m_stage, bool isFirst = true)
+    public void LoadLevelList(int startStage, bool isFirst = true)
     {
         LevelListC2S reqData = new LevelListC2S();
-        reqData.start_stage = m_stage;
+        reqData.start_stage = startStage;
         BaseSingleton<NetUtils>.Instance.PostRequest("game/stage/list", reqData, (NetMessageS2C<LevelListS2C> res) => {
             LevelListS2C jo = res.data;
             if (jo.stages == null || jo.stages.Length == 0)
@@ -1757,7 +1757,7 @@ public class GameMain : MonoBehaviour {
             }
             else
             {
-                GameMain.GetInstance().LoadABs2(jo.stages);
+                GameMain.GetInstance().LoadABs(jo.stages);
             }
             GameMain.GetInstance().CheckLoadNextLevelsAsset();
  

@@ -60,13 +60,13 @@ public class HelpUI : MonoBehaviour
         holeMask.gameObject.SetActive(false);
     }
 
-    public void CheckHelp(HelpState stap,GameObject m_target1 = null , GameObject m_target2 = null)
+    public void CheckHelp(HelpState step,GameObject m_target1 = null , GameObject m_target2 = null)
     {
         target1 = m_target1;
         target2 = m_target2;
         float _f = 0.5f;
-        StepNum = stap;
-        Debug.Log( "-----------------------------------CheckHelp- stap " + stap);
+        StepNum = step;
+        Debug.Log( "-----------------------------------CheckHelp- stap " + step);
         switch (StepNum)
         {
             case HelpState.HelpStep2:

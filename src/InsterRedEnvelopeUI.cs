@@ -38,7 +38,7 @@ public class InsterRedEnvelopeUI : MonoBehaviour
                 if (res.data.reward.gold > 0)
                 {
                     GameCtrl.GetInstance().CloseInsterRedEnvelopeUI();
-                    var _rCUIP = new ReceiveCompleteUI.UIParams
+                    var uiParams = new ReceiveCompleteUI.UIParams
                     {
                         rewardType = ReceiveCompleteUI.RewardType.gold,
                         rewardNum = res.data.reward.gold,
@@ -48,7 +48,7 @@ public class InsterRedEnvelopeUI : MonoBehaviour
                             GameMain.GetInstance().RefreshGameData(res.data.game);
                         }
                     };
-                    GameCtrl.GetInstance().OpenReceiveCompleteUI(_rCUIP);
+                    GameCtrl.GetInstance().OpenReceiveCompleteUI(uiParams);
                 }
                 else
                 {

@@ -18,9 +18,9 @@ public class MapEditor : MonoBehaviour
     public static string btnName;
 
     Vector3 offset;
-    bool isDrage;
+    bool isDragging;
     Tile[] tileArray;
-    Tile[] drageTileArray;
+    Tile[] dragTileArray;
     public GameObject menuUI;
     public GameObject saveUIPrefab;
     GameObject saveUI;
@@ -235,27 +235,27 @@ public class MapEditor : MonoBehaviour
         // inSave makes Update ignore clicks until CloseSaveUI runs three seconds later.
         inSave = true;
 
-        // StartCoroutine runs UploadVideo up to its first yield at once, so the json file is read
+        // StartCoroutine runs UploadMapData up to its first yield at once, so the json file is read
         // here, after SaveMapData and before InitMap.
-        ToServeMapData();
+        ToServerMapData();
         InitMap();
         // Invoke finds the method by its name string, so renaming CloseSaveUI breaks this call
         // without a compile error.
         Invoke("CloseSaveUI", 3);
     }
-    public void ToServeMapData()
+    public void ToServerMapData()
     {
-        StartCoroutine(UploadVideo());
+        StartCoroutine(UploadMapData());
     }
 
-    IEnumerator UploadVideo()
+    IEnumerator UploadMapData()
     {
         // In the editor, Application.dataPath is the Assets folder; a missing file throws before
         // any request is sent.
-        byte[] videoByte = System.IO.File.ReadAllBytes(Application.dataPath + "/Resources/mapData-" + level + ".json");
+        byte[] mapDataBytes = System.IO.File.ReadAllBytes(Application.dataPath + "/Resources/mapData-" + level + ".json");
         WWWForm form = new WWWForm();
         // The form field is "file" and the file name is always mapData.json, whatever the level.
-        form.AddBinaryData("file", videoByte, "mapData.json", "a/json");
+        form.AddBinaryData("file", mapDataBytes, "mapData.json", "a/json");
 
         using (UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Post(url, form))
         {
@@ -412,7 +412,7 @@ public class MapEditor : MonoBehaviour
             }
             if (info.collider != null)    //射线碰撞对象不是空
             {
-                isDrage = true;
+                isDragging = true;
                 tempObj = info.transform.gameObject;     //正要拖动会存到这个物体上
                 lastTempObj = tempObj;                   //已经拖动的物体会记录到这个物体上
                 // offset keeps the grab point under the cursor instead of jumping the pivot onto
@@ -427,7 +427,7 @@ public class MapEditor : MonoBehaviour
             {
                 return;
             }
-            if (isDrage)
+            if (isDragging)
             {
                 tempObj.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) + offset;
             }
@@ -439,12 +439,12 @@ public class MapEditor : MonoBehaviour
                 return;
             }
             // Every tile under the dragged object is checked against every tile in tileArray.
-            drageTileArray = tempObj.GetComponentsInChildren<Tile>();
-            for (int i = 0; i < drageTileArray.Length; i++)
+            dragTileArray = tempObj.GetComponentsInChildren<Tile>();
+            for (int i = 0; i < dragTileArray.Length; i++)
             {
                 for (int j = 0; j < tileArray.Length; j++)
                 {
-                    tempTile1 = drageTileArray[i];
+                    tempTile1 = dragTileArray[i];
                     tempTile2 = tileArray[j];
                     if (!tempTile1.transform.parent.Equals(tempTile2.transform.parent))    //父物体不是同一个，如果是同一个父物体的话，就不能发生互动吸附
                     {
@@ -477,7 +477,7 @@ public class MapEditor : MonoBehaviour
             // Clears the drag state so the next press starts fresh.
             tempTile1 = null;
             tempTile2 = null;
-            isDrage = false;
+            isDragging = false;
             tempObj = null;
         }
     }

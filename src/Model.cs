@@ -15,7 +15,7 @@ public class Model : MonoBehaviour
     /// </summary>
     public List<Vector3> CheckMergeEffectPos(string key)
     {
-        List<Vector3> v3 = new List<Vector3>();
+        List<Vector3> positions = new List<Vector3>();
         foreach (var part in partArray)
         {
             if (part.mergeEffectPosArray != null)
@@ -24,12 +24,12 @@ public class Model : MonoBehaviour
                 {
                     if (pos.key.Equals(key))
                     {
-                        v3.Add(part.GetMergeEffectPostion(pos.pos));
+                        positions.Add(part.GetMergeEffectPosition(pos.pos));
                     }
                 }
             }
         }
-        return v3;
+        return positions;
     }
 
     // Start is called before the first frame update

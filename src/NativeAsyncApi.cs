@@ -38,14 +38,14 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
     }
 
     /// <summary>
-    /// Entry point for replies from the host. ags[0] must be a JSON string with handler, error and
+    /// Entry point for replies from the host. args[0] must be a JSON string with handler, error and
     /// data. A null or empty error means success. A missing data object is replaced by an empty
     /// one, so the handler still runs.
     /// </summary>
-    public void OnMessageReceives(params object[] ags)
+    public void OnMessageReceives(params object[] args)
     {
-        Debug.Log("【NativeAsyncApi】" + "-------------------111-OnMessageReceive: " + (string)ags[0]);
-        NativeCallbackData callbackData = JsonConvert.DeserializeObject<NativeCallbackData>((string)ags[0]);
+        Debug.Log("【NativeAsyncApi】" + "-------------------111-OnMessageReceive: " + (string)args[0]);
+        NativeCallbackData callbackData = JsonConvert.DeserializeObject<NativeCallbackData>((string)args[0]);
         string handler = callbackData.handler;
 
         if (_eventDictionary.TryGetValue(handler, out BaseHandler baseHandler))
@@ -82,11 +82,11 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
 
     /// <summary>
     /// The dictionary is static, so handlers outlive the instance that added them. Dictionary.Add
-    /// throws if Constant.GetEventKay returns a key that is already present.
+    /// throws if Constant.GetEventKey returns a key that is already present.
     /// </summary>
     public string AddMessageHandler<T>(Action<T> cbSuccess = null, Action<string> cbFail = null, bool autoRemove = true)
     {
-        string handlerKey = Constant.GetEventKay();
+        string handlerKey = Constant.GetEventKey();
         Handler<T> handler = new Handler<T>(cbSuccess, cbFail, autoRemove);
         _eventDictionary.Add(handlerKey, handler);
         return handlerKey;

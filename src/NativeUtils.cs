@@ -252,7 +252,7 @@ public class NativeUtils
     /// <summary>
     /// 通过广告拉起应用
     /// </summary>
-    public static void RequestActivePersmission(string pos)
+    public static void RequestActivePermission(string pos)
     {
         using var unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
         unity.CallStatic("requestActivePersmission", pos);
@@ -395,7 +395,7 @@ public class NativeUtils
 
     public static void SetVibrator(long time)
     {
-        if (!GameMain.GetInstance().IsVidrator)
+        if (!GameMain.GetInstance().IsVibrator)
         {
             return;
         }

@@ -119,8 +119,8 @@ public class NetUtils : BaseSingleton<NetUtils> {
             handler = key,
             params_data = data,
         }; 
-        using AndroidJavaClass Unity = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
-        Unity.CallStatic("postMessage", JsonConvert.SerializeObject(reqData));
+        using AndroidJavaClass javaClass = new AndroidJavaClass("com.evvotro.brigde.UnityBridge");
+        javaClass.CallStatic("postMessage", JsonConvert.SerializeObject(reqData));
     }
     #endregion
 

@@ -17,7 +17,7 @@ public class Part : MonoBehaviour
     /// Maps a local offset to world space, applying position, rotation and scale. For an unrotated
     /// part at (1,0,0) with scale 2, local (1,0,0) gives (3,0,0).
     /// </summary>
-    public Vector3 GetMergeEffectPostion(Vector3 v3)
+    public Vector3 GetMergeEffectPosition(Vector3 v3)
     {
         return transform.TransformPoint(v3);
     }

@@ -65,12 +65,12 @@ public class PoolGoldUI : MonoBehaviour
             GameCtrl.GetInstance().ClosePoolGoldUI();
             GameMain.GetInstance().GoldNum = res.data.pool_gold_info.total_gold;
             RefreshUI(res.data.pool_gold_info);
-            ReceiveCompleteUI.UIParams uiParams = new ReceiveCompleteUI.UIParams()
+            ReceiveCompleteUI.UIParams receiveParams = new ReceiveCompleteUI.UIParams()
             {
                 rewardType = ReceiveCompleteUI.RewardType.gold,
                 rewardNum = res.data.gold,
             };
-            GameCtrl.GetInstance().OpenReceiveCompleteUI(uiParams);
+            GameCtrl.GetInstance().OpenReceiveCompleteUI(receiveParams);
         }, (string msg) =>
         {
             GameCtrl.GetInstance().OpenToastUI(msg);

@@ -13,10 +13,10 @@ public class PromptButton : MonoBehaviour
     public bool isOpenTips = false;
 
     float shakingV = 0.2f;//摇晃速度
-    float shakingAge = 15;//摇晃幅度
+    float shakingAngle = 15;//摇晃幅度
 
 
-    public void SetRewardelpNum(int num)
+    public void SetRewardHelpNum(int num)
     {
         tipsText.text = "看完1次广告:提示+" + num;
     }
@@ -50,11 +50,11 @@ public class PromptButton : MonoBehaviour
     public void StartShakingAnimation()
     {
         StopShakingAnimation();
-        LeanTween.rotateZ(btnImage.gameObject, -shakingAge, shakingV * 0.5f).setOnComplete(() =>
+        LeanTween.rotateZ(btnImage.gameObject, -shakingAngle, shakingV * 0.5f).setOnComplete(() =>
         {
-            LeanTween.rotateZ(btnImage.gameObject, shakingAge, shakingV).setOnComplete(() =>
+            LeanTween.rotateZ(btnImage.gameObject, shakingAngle, shakingV).setOnComplete(() =>
             {
-                LeanTween.rotateZ(btnImage.gameObject, -shakingAge, shakingV).setOnComplete(() =>
+                LeanTween.rotateZ(btnImage.gameObject, -shakingAngle, shakingV).setOnComplete(() =>
                 {
                     LeanTween.rotateZ(btnImage.gameObject, 0, shakingV * 0.5f).setOnComplete(() =>
                     {

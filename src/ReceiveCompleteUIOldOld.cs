@@ -88,9 +88,9 @@ public class ReceiveCompleteUIOldOld : MonoBehaviour
         rewardImage.SetNativeSize();
     }
 
-    private Constant.RewardKey GetRewardName(List<UIParams.RewardItem> rewardJson)
+    private Constant.RewardKey GetRewardName(List<UIParams.RewardItem> rewards)
     {
-        return rewardJson[0].rewardName;
+        return rewards[0].rewardName;
     }
 
     void OnEnable()

@@ -50,9 +50,9 @@ public class SentManager : MonoBehaviour
         }
     }
 
-    public void OnMessageReceive(params object[] ags)
+    public void OnMessageReceive(params object[] args)
     {
-        NativeAsyncApi.Instance.OnMessageReceives(ags);
+        NativeAsyncApi.Instance.OnMessageReceives(args);
     }
 
 

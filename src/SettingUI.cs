@@ -20,14 +20,14 @@ public class SettingUI : MonoBehaviour
     public class UIParams
     { 
         public bool isAudio;
-        public bool isVidrator;
+        public bool isVibrator;
         public string version;
         public string email;
     }
     public void Init(UIParams _p )
     {
         InitAudioSettingBtn(_p.isAudio);
-        InitVibratorSettingBtn(_p.isVidrator);
+        InitVibratorSettingBtn(_p.isVibrator);
         if(NativeUtils.IsLogin())
         {
             ShowSignoutAndAccountCancellationBtn();
@@ -51,7 +51,7 @@ public class SettingUI : MonoBehaviour
     void Start()
     {
         InitAudioSettingBtn(GameMain.GetInstance().IsAudio);
-        InitVibratorSettingBtn(GameMain.GetInstance().IsVidrator);
+        InitVibratorSettingBtn(GameMain.GetInstance().IsVibrator);
         audioSettingBtn.onClick.AddListener(() =>
         {
             GameMain.GetInstance().IsAudio = !GameMain.GetInstance().IsAudio;
@@ -59,8 +59,8 @@ public class SettingUI : MonoBehaviour
         });
         vibratorSettingBtn.onClick.AddListener(() =>
         {
-            GameMain.GetInstance().IsVidrator = !GameMain.GetInstance().IsVidrator;
-            InitVibratorSettingBtn(GameMain.GetInstance().IsVidrator);
+            GameMain.GetInstance().IsVibrator = !GameMain.GetInstance().IsVibrator;
+            InitVibratorSettingBtn(GameMain.GetInstance().IsVibrator);
         });
         closeBtns.onClick.AddListener(() =>
         {

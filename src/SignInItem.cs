@@ -67,18 +67,18 @@ public class SignInItem : MonoBehaviour
     {
         bgImage.sprite = bgImageSA[Constant.BoolToInt(_isToday)];
         bgImage.type = Image.Type.Sliced;
-        var _s = bgImage.rectTransform.sizeDelta;
+        var size = bgImage.rectTransform.sizeDelta;
         if(_isToday)
         {
-            _s.x = 900f;
-            _s.y = 314f;
+            size.x = 900f;
+            size.y = 314f;
         }
         else
         {
-            _s.x = 860f;
-            _s.y = 276f;
+            size.x = 860f;
+            size.y = 276f;
         }
-        bgImage.rectTransform.sizeDelta = _s;
+        bgImage.rectTransform.sizeDelta = size;
 
 
     }

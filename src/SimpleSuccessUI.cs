@@ -9,11 +9,11 @@ public class SimpleSuccessUI : MonoBehaviour
 
     public Button rewardBtn;
 
-    private Action _enableHandler;
+    private Action _disableHandler;
 
     public void Init(GameWinS2C m_uiParams, Action onComplete = null)
     {
-        this._enableHandler = onComplete;
+        this._disableHandler = onComplete;
         this.numBtnText.text = "领取" + m_uiParams.gold + "金币";
     }
 
@@ -24,7 +24,7 @@ public class SimpleSuccessUI : MonoBehaviour
 
     void OnDisable()
     {
-        _enableHandler?.Invoke();
+        _disableHandler?.Invoke();
     }
 
     public void OnClickRewardBtn()

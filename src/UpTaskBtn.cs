@@ -31,17 +31,17 @@ public class UpTaskBtn : MonoBehaviour
 
     private Button upTaskBtn;
     public Image shanhuLight;
-    private CheckShowUpTask csst;
+    private CheckShowUpTask checkShowUpTask;
 
     void Awake()
     {
         Debug.Log("----------------------------------UpTaskBtn Awake ");
-        csst = transform.parent.gameObject.GetComponent<CheckShowUpTask>();
-        if (csst == null)
+        checkShowUpTask = transform.parent.gameObject.GetComponent<CheckShowUpTask>();
+        if (checkShowUpTask == null)
         {
-            csst = transform.parent.gameObject.AddComponent<CheckShowUpTask>();
+            checkShowUpTask = transform.parent.gameObject.AddComponent<CheckShowUpTask>();
         }
-        csst.Init(this);
+        checkShowUpTask.Init(this);
 
     }
 

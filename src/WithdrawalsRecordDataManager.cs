@@ -33,9 +33,9 @@ public class WithdrawalsRecordDataManager
     /// <summary>
     /// Appends a later page after the ones already cached.
     /// </summary>
-    public void AddRankingData(int index, PayHistoryS2C[] ranks)
+    public void AddRecordData(int index, PayHistoryS2C[] records)
     {
-        this._dataA[index].AddRange(ranks);
+        this._dataA[index].AddRange(records);
     }
     public PayHistoryS2C[] GetData(int index)
     {
@@ -43,21 +43,21 @@ public class WithdrawalsRecordDataManager
         return this._dataA[index].ToArray();
     }
 
-    public void ClearAllRankingData()
+    public void ClearAllRecordData()
     {
         for(int i=0; i<this._dataA.Length; ++i)
         {
             this._dataA[i].Clear();
         }
     }
-    private void ClearRankingData(int index)
+    private void ClearRecordData(int index)
     {
         this._dataA[index].Clear();
     }
     /// <summary>
     /// Replaces the tab's list with page 1 and announces the whole list.
     /// </summary>
-    private void SetRankingData(int index, PayHistoryS2C[] res)
+    private void SetRecordData(int index, PayHistoryS2C[] res)
     {
         this._dataA[index].Clear();
         this._dataA[index].AddRange(res);
@@ -106,13 +106,13 @@ public class WithdrawalsRecordDataManager
             {
                 return;
             }
-            this.SetRankingData((int)status, res.data);
+            this.SetRecordData((int)status, res.data);
             EventBus.GetInstance().EmitOnce("--open-withdraw-record-panel--", null);
         }, (err) =>
         {
             Debug.Log("加载任务数据失败：" + err);
             // On failure this tab's cache is emptied, so the next LoadRecordData fetches it again.
-            this.ClearRankingData((int)status);
+            this.ClearRecordData((int)status);
         });
     }
 }

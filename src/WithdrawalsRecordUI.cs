@@ -27,7 +27,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
     public GameObject prefabRecordItem;
     [HideInInspector]
     public RecordStatus RECORD_STATUS;
-    private Vector2 svvcV2;
+    private Vector2 scrollPosition;
     /// <summary>
     /// True while a next-page request is on its way; closing the screen drops it.
     /// </summary>
@@ -49,7 +49,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
     private void OnScrollViewValueChanged(Vector2 v2)
     {
         // Keeps the latest normalized scroll position for OnScrollViewEndDrag.
-        this.svvcV2 = v2;
+        this.scrollPosition = v2;
     }
 
     private void OnEnable()
@@ -86,7 +86,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
         this.InitUIPage();
         this.isLoadingNextPage = false;
         EventBus.GetInstance()?.RemoveListener(EventDef.LOAD_WITHDRAW_RECORD_DATA_SUCCESS, this.OnLoadDataSuccess);
-        WithdrawalsRecordDataManager.GetInstance().ClearAllRankingData(); // 清除排行数据缓存
+        WithdrawalsRecordDataManager.GetInstance().ClearAllRecordData(); // 清除记录数据缓存
     }
     private void InitUIPage()
     {
@@ -147,10 +147,10 @@ public class WithdrawalsRecordUI : MonoBehaviour
     {
         var recordItemArray = (PayHistoryS2C[])param;
         // The data is drawn into the panel of the current RECORD_STATUS.
-        SetAdvanceListData(objRecordPanelA[RECORD_STATUS.GetHashCode()], recordItemArray);
+        SetRecordListData(objRecordPanelA[RECORD_STATUS.GetHashCode()], recordItemArray);
     }
 
-    private void SetAdvanceListData(WithdrawRecordPanel panel, PayHistoryS2C[] data)
+    private void SetRecordListData(WithdrawRecordPanel panel, PayHistoryS2C[] data)
     {
         // The child count is matched first so that InitItemsUI finds one WithdrawRecordItem per
         // record, in the same order.
@@ -161,10 +161,10 @@ public class WithdrawalsRecordUI : MonoBehaviour
     private void InitItemsUI(GameObject listObj, PayHistoryS2C[] data)
     {
         Debug.Log("---------InitItemsUI");
-        WithdrawRecordItem[] arrayComp1 = listObj.transform.GetComponentsInChildren<WithdrawRecordItem>(true);
+        WithdrawRecordItem[] recordItems = listObj.transform.GetComponentsInChildren<WithdrawRecordItem>(true);
         for (var i = 0; i < data.Length; ++i)
         {
-            arrayComp1[i].Init(data[i], RECORD_STATUS);
+            recordItems[i].Init(data[i], RECORD_STATUS);
         }
     }
 
@@ -196,7 +196,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
     {
         // The vertical normalized position is 0 at the bottom, so only a drag that ends at the
         // bottom loads the next page.
-        if (this.svvcV2.y > 0) // 向下滚动加载
+        if (this.scrollPosition.y > 0) // 向下滚动加载
         {
             return;
         }
@@ -244,7 +244,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
                 // The counter advances only when records come back, so an empty page is asked for
                 // again on the next drag.
                 this.uiPageA[recordStatus.GetHashCode()]++;
-                WithdrawalsRecordDataManager.GetInstance().AddRankingData((int)recordStatus, res.data);
+                WithdrawalsRecordDataManager.GetInstance().AddRecordData((int)recordStatus, res.data);
                 for (int i = 0; i < res.data.Length; ++i)
                 {
                     // New rows are appended under the existing ones instead of rebuilding the
@@ -270,7 +270,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
         EventBus.GetInstance().Emit(EventDef.REFRESH_ADD_WITHDRAW_RECORD_DATA, page);
     }
 
-    public void LoadRecordData(RecordStatus recordStatus, bool isHideRankingPanel = true)
+    public void LoadRecordData(RecordStatus recordStatus, bool isHideRecordPanel = true)
     {
         Debug.Log("-----------------------LoadRecordData");
         var recordArray = WithdrawalsRecordDataManager.GetInstance().GetData((int)recordStatus);
@@ -280,7 +280,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
         if (recordArray == null || recordArray.Length == 0)
         {
             GameObject toastUI = null;
-            if (isHideRankingPanel)
+            if (isHideRecordPanel)
             {
                 toastUI = GameCtrl.GetInstance().OpenToastUI("加载中...", "", 3f);
                 HideAllPanel();
