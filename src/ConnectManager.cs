@@ -22,7 +22,7 @@ public class ConnectManager : MonoBehaviour
     }
     public void PromptItemAdd(ItemAddC2S data)
     {
-        BaseSingleton<NetUtils>.Instance.PostRequest<ItemAddC2S, GameInfoS2C>(Constant.ITEM_ADD,
+        NetUtils.Instance.PostRequest<ItemAddC2S, GameInfoS2C>(Constant.ITEM_ADD,
                                                                                           data,
                                                                                           res =>
                                                                                           {
@@ -37,7 +37,7 @@ public class ConnectManager : MonoBehaviour
     public void GameWin(int id)
     {
         Debug.Log("-----------------------------GameWin server id " + id);
-        BaseSingleton<NetUtils>.Instance.PostRequest<GameWinC2S, GameWinS2C>(Constant.GAME_WIN,
+        NetUtils.Instance.PostRequest<GameWinC2S, GameWinS2C>(Constant.GAME_WIN,
                                                                                     new GameWinC2S()
                                                                                     {
                                                                                         id = id,
@@ -66,7 +66,7 @@ public class ConnectManager : MonoBehaviour
 
     public void LoadGameData()
     {
-        BaseSingleton<NetUtils>.Instance.PostRequest<NetMessageC2S, GameInfoS2C>(Constant.GAME_DATA,
+        NetUtils.Instance.PostRequest<NetMessageC2S, GameInfoS2C>(Constant.GAME_DATA,
                                                                                           new NetMessageC2S(),
                                                                                           res =>
                                                                                           {

@@ -196,8 +196,7 @@ public class DataManager
         {
             if (i > 0 && errorRows[i].Count != errorRows[0].Count)
                 break;
-            string temp = errorRows[i][0];
-            if (code == temp)
+            if (code == errorRows[i][0])
             {
                 index = i;
                 break;

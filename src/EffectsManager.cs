@@ -102,8 +102,7 @@ public class EffectsManager : MonoBehaviour
             return;
         }
         GameObject tempObj = UnityEngine.Object.Instantiate(addPoolGoldPrf, effectGroup.transform);
-       Text t=  tempObj.GetComponentInChildren<Text>();
-        t.text = "+"+ num.ToString()+"金币";
+        tempObj.GetComponentInChildren<Text>().text = "+"+ num.ToString()+"金币";
         tempObj.transform.position = wP;
 
 

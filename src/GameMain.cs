@@ -372,20 +372,20 @@ public class GameMain : MonoBehaviour {
         mgBtn.onClick.AddListener(OnClickMgBtn);
         insterREBtn.onClick.AddListener(OnClickInsterREBtn);
 
-        EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_SUCCESS, (Action<object>)((object o) =>
+        EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_SUCCESS, o =>
         {
             Debug.Log("------------WX_LOGIN_SUCCESS");
             ReloadGame();
-        }));
+        });
 
         EventBus.GetInstance().AddListener(EventDef.WX_LOGIN_FAIL, o =>
         {
             GameCtrl.GetInstance().OpenToastUI("登录失败", "", 3f);
         });
 
-        EventBus.GetInstance().AddListener("evt.User.Data.update-gold", (Action<object>)((object o) => {
+        EventBus.GetInstance().AddListener("evt.User.Data.update-gold", o => {
             goldText.text = o + "";
-        }));
+        });
 
         EventBus.GetInstance().AddListener(EventDef.REFRESH_ALL_UI, o =>
         {
@@ -438,7 +438,7 @@ public class GameMain : MonoBehaviour {
     internal void LoadAndRefreshGameInfoData()
     {
         NetMessageC2S reqData = new NetMessageC2S();
-        BaseSingleton<NetUtils>.Instance.PostRequest("game/info", reqData, (NetMessageS2C<GameInfoS2C> res) => {
+        NetUtils.Instance.PostRequest("game/info", reqData, (NetMessageS2C<GameInfoS2C> res) => {
             GameMain.GetInstance().RefreshGameData(res.data);
         }, (string error) => {
             GameCtrl.GetInstance().OpenToastUI(error, "", 3f);
@@ -499,7 +499,7 @@ public class GameMain : MonoBehaviour {
         GameConfC2S reqData = new GameConfC2S();
         reqData.version_code = Version;
         reqData.channel = "juliang1_1";
-        BaseSingleton<NetUtils>.Instance.PostRequest("client/conf", reqData, (NetMessageS2C<GameConfS2C> res) => {
+        NetUtils.Instance.PostRequest("client/conf", reqData, (NetMessageS2C<GameConfS2C> res) => {
             this.ClientConfigCallback(res.data);
         }, (string error) => {
             this.ClientConfigCallback(null);
@@ -584,7 +584,7 @@ public class GameMain : MonoBehaviour {
             return;
         }
         DailySigninInfoC2S reqData = new DailySigninInfoC2S();
-        BaseSingleton<NetUtils>.Instance.PostRequest("game/sign/info", reqData, (NetMessageS2C<DailySigninInfoS2C> res) => {
+        NetUtils.Instance.PostRequest("game/sign/info", reqData, (NetMessageS2C<DailySigninInfoS2C> res) => {
             int today = DailySignInUI.GetDate(res.data);
             Debug.Log("---------------------------today " + today);
             if (today > 0 && res.data.sign_list[today - 1].status == false)
@@ -992,7 +992,7 @@ public class GameMain : MonoBehaviour {
             PlaySway(model.transform.GetChild(i).gameObject);
         }
 
-        if ((int)HelpUI.StepNum < 6 && GameMain.GetInstance().Stage == 1)
+        if (HelpUI.StepNum < HelpUI.HelpState.HelpOver && GameMain.GetInstance().Stage == 1)
         {
             HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpStep1, GameMain.GetInstance().gameModel.transform.GetChild(0).gameObject, GameMain.GetInstance().gameModel.transform.GetChild(1).gameObject);
         }
@@ -1065,7 +1065,7 @@ public class GameMain : MonoBehaviour {
     {
         ItemUseC2S reqData = new ItemUseC2S();
         reqData.item_name = "help";
-        BaseSingleton<NetUtils>.Instance.PostRequest("game/item/use", reqData, (NetMessageS2C<GameInfoS2C> res) => {
+        NetUtils.Instance.PostRequest("game/item/use", reqData, (NetMessageS2C<GameInfoS2C> res) => {
             GameMain.GetInstance().PlayPrompt();
             GameMain.GetInstance().RefreshGameData(res.data);
         }, (string error) => {
@@ -1266,7 +1266,7 @@ public class GameMain : MonoBehaviour {
             ray2d = new Ray2D(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             info = Physics2D.Raycast(ray2d.origin, ray2d.direction);
             RaycastHit2D[] infoAll = null;
-            if ((int)HelpUI.StepNum == 0)
+            if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1)
             {
                  infoAll = Physics2D.RaycastAll(ray2d.origin, ray2d.direction);
             }
@@ -1283,7 +1283,7 @@ public class GameMain : MonoBehaviour {
                             break;
                         case GameMode.lockDonePart:
                             tempObj = Constant.GetTopPart(info.transform).gameObject;
-                            if ((int)HelpUI.StepNum == 0 && infoAll != null)
+                            if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1 && infoAll != null)
                             {
                                 for (int i = 0; i < infoAll.Length; i++)
                                 {
@@ -1295,7 +1295,7 @@ public class GameMain : MonoBehaviour {
                                 }
                             }
 
-                              if ((int)HelpUI.StepNum == 0 || HelpUI.StepNum == HelpUI.HelpState.HelpStep2 || HelpUI.StepNum == HelpUI.HelpState.HelpStep3)
+                              if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1 || HelpUI.StepNum == HelpUI.HelpState.HelpStep2 || HelpUI.StepNum == HelpUI.HelpState.HelpStep3)
                               {
                                   if (tempObj != HelpUI.GetInstance().target1)
                                   {
@@ -1453,7 +1453,7 @@ public class GameMain : MonoBehaviour {
 
         if (num == 0)
         {
-            if ((int)HelpUI.StepNum == 0 || HelpUI.StepNum == HelpUI.HelpState.HelpStep2 || HelpUI.StepNum == HelpUI.HelpState.HelpStep3)
+            if (HelpUI.StepNum == HelpUI.HelpState.HelpStep1 || HelpUI.StepNum == HelpUI.HelpState.HelpStep2 || HelpUI.StepNum == HelpUI.HelpState.HelpStep3)
             {
                 tempObj.transform.position = onMouseBtnDownPartPos;
             }
@@ -1614,10 +1614,8 @@ public class GameMain : MonoBehaviour {
     void CheckSuccess()
     {
         int num = 0;
-        string tempStr = "";
         for (int i = 0; i < tileDistanceArray.Length; i++)
         {
-            tempStr += tileDistanceArray[i] + ",";
             if (tileDistanceArray[i] < 0.01f)
                 num++;
         }
@@ -1736,7 +1734,7 @@ public class GameMain : MonoBehaviour {
     {
         LevelListC2S reqData = new LevelListC2S();
         reqData.start_stage = startStage;
-        BaseSingleton<NetUtils>.Instance.PostRequest("game/stage/list", reqData, (NetMessageS2C<LevelListS2C> res) => {
+        NetUtils.Instance.PostRequest("game/stage/list", reqData, (NetMessageS2C<LevelListS2C> res) => {
             LevelListS2C jo = res.data;
             if (jo.stages == null || jo.stages.Length == 0)
              return;

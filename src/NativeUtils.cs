@@ -25,8 +25,7 @@ public class NativeUtils
                     cbFail?.Invoke("视频广告未看完");
                     return;
                 }
-                var resData = res.ToString();
-                RewardAdCbData json = JsonUtility.FromJson<RewardAdCbData>(resData);
+                RewardAdCbData json = JsonUtility.FromJson<RewardAdCbData>(res.ToString());
                 if (json.is_complete)
                 {
                     Debug.Log("------------------------视频广告已看完 ");
@@ -54,8 +53,7 @@ public class NativeUtils
                     cbFail?.Invoke("全屏视频广告未看完");
                     return;
                 }
-                var resData = res.ToString();
-                RewardAdCbData json = JsonUtility.FromJson<RewardAdCbData>(resData);
+                RewardAdCbData json = JsonUtility.FromJson<RewardAdCbData>(res.ToString());
                 if (json.is_complete)
                 {
                     Debug.Log("-------------------全屏视频广告已看完(不是激励视频) ");

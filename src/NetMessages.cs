@@ -21,7 +21,7 @@ public class PayInfoS2C
     }
 
     [SerializeField]
-    public PayInfoS2C.Item[] list;
+    public Item[] list;
     public int day_times;
     public float amount;
     public int gold;
@@ -38,7 +38,7 @@ public class PayListS2C
         public string desc;
     }
 
-    public PayListS2C.Item[] list;
+    public Item[] list;
     public int day_times;
     public float amount;
     public int gold;
@@ -142,9 +142,9 @@ public class RankAdvanceInfoS2C
     /// <summary>
     /// ranks is a List, so later pages can be appended. sections is a fixed array.
     /// </summary>
-    public List<RankAdvanceInfoS2C.Item> ranks;
-    public RankAdvanceInfoS2C.Item[] sections;
-    public RankAdvanceInfoS2C.Item my_rank;
+    public List<Item> ranks;
+    public Item[] sections;
+    public Item my_rank;
 }
 public class RankAdvancePraiseC2S : NetMessageC2S
 {
@@ -204,10 +204,10 @@ public class TestDataS2C
 
     public class Pay
     {
-        public List<TestDataS2C.PayItem> list;
+        public List<PayItem> list;
     }
 
-    public TestDataS2C.Pay pay;
+    public Pay pay;
 }
 public class TurntableInfoS2C
 {
@@ -219,7 +219,7 @@ public class TurntableInfoS2C
     }
 
     public float left_time;
-    public TurntableInfoS2C.PhysicalItem[] physical_goods;
+    public PhysicalItem[] physical_goods;
 }
 public class TurntableRunC2S : NetMessageC2S
 {

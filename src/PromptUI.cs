@@ -31,7 +31,7 @@ public class PromptUI : MonoBehaviour
             ItemAddC2S _postData = new ItemAddC2S() { mode = ItemAddC2S.ItemAddMode.ad.GetHashCode(), item_name = "help" };
             if (adData != null)
             {
-                _postData = SentManager.AddEcpmsData(_postData, adData); ;
+                _postData = SentManager.AddEcpmsData(_postData, adData);
             }
             ConnectManager.GetInstance().PromptItemAdd(_postData);
             GameCtrl.GetInstance().ClosePromptUI();
@@ -57,7 +57,7 @@ public class PromptUI : MonoBehaviour
     public static void LoadUIData(ItemInfoC2S.InfoMode mode, System.Action<ItemInfoS2C> onComplete)
     {
         Debug.Log("----------------------LoadUIData 111   ");
-        BaseSingleton<NetUtils>.Instance.PostRequest<ItemInfoC2S, ItemInfoS2C>("game/item/info", new ItemInfoC2S() { mode = mode.GetHashCode(), item_name = "help" }, (res) =>
+        NetUtils.Instance.PostRequest<ItemInfoC2S, ItemInfoS2C>("game/item/info", new ItemInfoC2S() { mode = mode.GetHashCode(), item_name = "help" }, (res) =>
         {
             onComplete?.Invoke(res.data);
             Debug.Log("----------------------LoadUIData 2   ");

@@ -91,7 +91,7 @@ public class ReceiveCompleteUI : MonoBehaviour
 
         textReceiveNum.text = "x " + _uiParams.rewardNum;
         rateText.text = "提升" + _uiParams.upTaskS2C.incr_rate + "%";
-        beforeNumText.text = "x" + _uiParams.upTaskS2C.pre_reward + "" ?? "";
+        beforeNumText.text = "x" + _uiParams.upTaskS2C.pre_reward;
 
         SetRewardIcon(_uiParams.rewardType);
 

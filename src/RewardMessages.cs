@@ -22,7 +22,7 @@ public class DailySigninInfoS2C
 
     public int ad_count;
     public int remainder_ad_count;
-    public DailySigninInfoS2C.SignItem[] sign_list;
+    public SignItem[] sign_list;
 }
 public class DailySigninS2C
 {
@@ -40,7 +40,7 @@ public class DailySigninS2C
     public int ad_count;
     public int remainder_ad_count;
     public GameInfoS2C user_info;
-    public DailySigninS2C.Reward reward;
+    public Reward reward;
     public DailySigninInfoS2C.SignItem[] sign_list;
 
     /// <summary>
@@ -94,7 +94,7 @@ public class InsterRedPacketReceiveS2C
         public int gold;
     }
 
-    public InsterRedPacketReceiveS2C.RewardItem reward;
+    public RewardItem reward;
     public GameInfoS2C game;
 }
 public class LevelTaskInfoS2C
@@ -109,7 +109,7 @@ public class LevelTaskInfoS2C
 
     public string tips;
     public int stage;
-    public LevelTaskInfoS2C.Item[] items;
+    public Item[] items;
 }
 public class OnlineRedPacketReceiveC2S : NetMessageC2S
 {
@@ -129,7 +129,7 @@ public class OnlineRedPacketReceiveS2C
         public int pool_gold;
     }
 
-    public OnlineRedPacketReceiveS2C.RewardItem reward;
+    public RewardItem reward;
     public GameInfoS2C user_info;
 }
 public class StageBaseRewardC2S : NetMessageC2S
@@ -151,7 +151,7 @@ public class StageBaseRewardS2C
         public int pool_gold;
     }
 
-    public StageBaseRewardS2C.RewardItem reward;
+    public RewardItem reward;
     public GameInfoS2C user_info;
 }
 /// <summary>

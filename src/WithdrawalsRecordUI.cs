@@ -178,7 +178,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
         {
             for (int i = 0; i < gap; ++i)
             {
-                var goRecordItem = Instantiate(prf, listObj.transform);
+                Instantiate(prf, listObj.transform);
             }
         }
         else

@@ -61,7 +61,6 @@ namespace UnityEngine.Networking
 
     public class UploadHandler
     {
-        public string contentType { get; internal set; }
         internal HttpContent content;
     }
 
@@ -135,7 +134,7 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbPOST)
             {
                 downloadHandler = new DownloadHandlerBuffer(),
-                uploadHandler = new UploadHandler { content = form, contentType = form.Headers.ContentType?.ToString() }
+                uploadHandler = new UploadHandler { content = form }
             };
         }
 
