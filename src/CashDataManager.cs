@@ -42,7 +42,7 @@ public class CashDataManager
 
     private void SendPayInfo()
     {
-        NetUtils.Instance.PostRequest<NetMessageC2S, PayInfoS2C>("pay/info", new NetMessageC2S(), (NetMessageS2C<PayInfoS2C> res) =>
+        NetUtils.Instance.PostRequest<NetMessageC2S, PayInfoS2C>(Constant.PAY_INFO, new NetMessageC2S(), (NetMessageS2C<PayInfoS2C> res) =>
         {
             Debug.Log("--------------SendPayInfo  " + res.data);
 

@@ -66,7 +66,7 @@ public class DailySignInUI : MonoBehaviour
             {
                 c2s = SentManager.AddEcpmsData<DailySigninC2S>(c2s, adData);
             }
-            NetUtils.Instance.PostRequest<DailySigninC2S, DailySigninS2C>("game/sign/save", c2s, (NetMessageS2C<DailySigninS2C> res) =>
+            NetUtils.Instance.PostRequest<DailySigninC2S, DailySigninS2C>(Constant.DAILY_SIGNIN, c2s, (NetMessageS2C<DailySigninS2C> res) =>
             {
                 if (res.data.remainder_ad_count == 0)
                 {
@@ -151,7 +151,7 @@ public class DailySignInUI : MonoBehaviour
         }
         else
         {
-            NetUtils.Instance.PostRequest<DailySigninInfoC2S, DailySigninInfoS2C>("game/sign/info", new DailySigninInfoC2S(), (NetMessageS2C<DailySigninInfoS2C> res) =>
+            NetUtils.Instance.PostRequest<DailySigninInfoC2S, DailySigninInfoS2C>(Constant.DAILY_SIGNIN_INFO, new DailySigninInfoC2S(), (NetMessageS2C<DailySigninInfoS2C> res) =>
             {
                 Init(res.data);
 

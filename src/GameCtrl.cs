@@ -602,7 +602,7 @@ public class GameCtrl : MonoBehaviour
     public void CloseOnlineRedEnvelopeUI()
     {
         onlineRedEnvelopeUI.gameObject.SetActive(false);
-        EventBus.GetInstance().Emit("evt.GameMain.refresh-poolgold-btn-data", null);
+        EventBus.GetInstance().Emit(GameMainEvents.REFRESH_POOLGOLD_BTN_DATA, null);
     }
 
 
@@ -635,7 +635,7 @@ public class GameCtrl : MonoBehaviour
         {
             successUI.SetActive(false);
         }
-        EventBus.GetInstance().Emit("evt.GameMain.refresh-poolgold-btn-data", null);
+        EventBus.GetInstance().Emit(GameMainEvents.REFRESH_POOLGOLD_BTN_DATA, null);
     }
     public void OpenSimpleSuccessUI(GameWinS2C uiData)
     {

@@ -31,7 +31,7 @@ public class GameMain : MonoBehaviour {
     Tile[] dragTileArray;
     float[] tileDistanceArray;
     float moveTime = 0.05f;
-    float tile_distance = 0.5f;
+    float tile_distance = Constant.TILE_DISTANCE_MAX;
     /// <summary>
     /// 第几关
     /// </summary>
@@ -133,7 +133,7 @@ public class GameMain : MonoBehaviour {
         set
         {
             this.goldNum = value;
-            EventBus.GetInstance().Emit("evt.User.Data.update-gold", this.goldNum);
+            EventBus.GetInstance().Emit(UserDataEvents.UPDATE_GOLD, this.goldNum);
         }
     }
 
@@ -383,7 +383,7 @@ public class GameMain : MonoBehaviour {
             GameCtrl.GetInstance().OpenToastUI("登录失败", "", 3f);
         });
 
-        EventBus.GetInstance().AddListener("evt.User.Data.update-gold", o => {
+        EventBus.GetInstance().AddListener(UserDataEvents.UPDATE_GOLD, o => {
             goldText.text = o + "";
         });
 
@@ -438,7 +438,7 @@ public class GameMain : MonoBehaviour {
     internal void LoadAndRefreshGameInfoData()
     {
         NetMessageC2S reqData = new NetMessageC2S();
-        NetUtils.Instance.PostRequest("game/info", reqData, (NetMessageS2C<GameInfoS2C> res) => {
+        NetUtils.Instance.PostRequest(Constant.GAME_DATA, reqData, (NetMessageS2C<GameInfoS2C> res) => {
             GameMain.GetInstance().RefreshGameData(res.data);
         }, (string error) => {
             GameCtrl.GetInstance().OpenToastUI(error, "", 3f);
@@ -488,7 +488,7 @@ public class GameMain : MonoBehaviour {
     {
         if (focus)
         {
-            EventBus.GetInstance().EmitOnce("--h5-callback-refreshallui--", null);
+            EventBus.GetInstance().EmitOnce(EventDef.H5_CALLBACK_REFRESHALLUI, null);
         }
     }
 
@@ -499,7 +499,7 @@ public class GameMain : MonoBehaviour {
         GameConfC2S reqData = new GameConfC2S();
         reqData.version_code = Version;
         reqData.channel = "juliang1_1";
-        NetUtils.Instance.PostRequest("client/conf", reqData, (NetMessageS2C<GameConfS2C> res) => {
+        NetUtils.Instance.PostRequest(Constant.CONFIG, reqData, (NetMessageS2C<GameConfS2C> res) => {
             this.ClientConfigCallback(res.data);
         }, (string error) => {
             this.ClientConfigCallback(null);
@@ -584,7 +584,7 @@ public class GameMain : MonoBehaviour {
             return;
         }
         DailySigninInfoC2S reqData = new DailySigninInfoC2S();
-        NetUtils.Instance.PostRequest("game/sign/info", reqData, (NetMessageS2C<DailySigninInfoS2C> res) => {
+        NetUtils.Instance.PostRequest(Constant.DAILY_SIGNIN_INFO, reqData, (NetMessageS2C<DailySigninInfoS2C> res) => {
             int today = DailySignInUI.GetDate(res.data);
             Debug.Log("---------------------------today " + today);
             if (today > 0 && res.data.sign_list[today - 1].status == false)
@@ -969,7 +969,7 @@ public class GameMain : MonoBehaviour {
         levelText.text = "第" + Stage + "关";
         RefreshNextRedEnvelopeLevelText();
 
-        tile_distance = DataManager.GetSuction(LevelDataIndex) * 0.4658475f * 0.01f;
+        tile_distance = DataManager.GetSuction(LevelDataIndex) * Constant.PIXELRATE * 0.01f;
         tileDistanceArray = new float[tileArray.Length / 2];
         for (int i = 0; i < tileArray.Length; i++)
         {
@@ -1065,7 +1065,7 @@ public class GameMain : MonoBehaviour {
     {
         ItemUseC2S reqData = new ItemUseC2S();
         reqData.item_name = "help";
-        NetUtils.Instance.PostRequest("game/item/use", reqData, (NetMessageS2C<GameInfoS2C> res) => {
+        NetUtils.Instance.PostRequest(Constant.ITEM_USE, reqData, (NetMessageS2C<GameInfoS2C> res) => {
             GameMain.GetInstance().PlayPrompt();
             GameMain.GetInstance().RefreshGameData(res.data);
         }, (string error) => {
@@ -1080,7 +1080,7 @@ public class GameMain : MonoBehaviour {
 
         for (int i = 0; i < mainTileArray.Length; i++)
         {
-            if (Vector3.Distance(mainTileArray[i].transform.position, mainTileArray[i].twinsTile.transform.position) > 0.01f && Constant.GetTopPart(mainTileArray[i].transform) != Constant.GetTopPart(mainTileArray[i].twinsTile.transform))
+            if (Vector3.Distance(mainTileArray[i].transform.position, mainTileArray[i].twinsTile.transform.position) > Constant.TILE_DISTANCE_MIN && Constant.GetTopPart(mainTileArray[i].transform) != Constant.GetTopPart(mainTileArray[i].twinsTile.transform))
             {
                 TileMoveTo(mainTileArray[i], mainTileArray[i].twinsTile);
                 return;
@@ -1419,7 +1419,7 @@ public class GameMain : MonoBehaviour {
             }
             m = Vector3.Distance(t1.transform.position, t2.transform.position);
             tileDistanceArray[int.Parse(t1.numName) - 1] = m;
-            if (m <= tile_distance && m > 0.01f)
+            if (m <= tile_distance && m > Constant.TILE_DISTANCE_MIN)
             {
                 num++;
                 quality1 = t1.transform.parent.GetComponent<RectTransform>().rect.width * t1.transform.parent.GetComponent<RectTransform>().rect.height;
@@ -1481,7 +1481,7 @@ public class GameMain : MonoBehaviour {
                 LeanTween.move(t1.transform.parent.gameObject, t1.transform.parent.transform.position + (t2.transform.position - t1.transform.position), moveTime).setOnComplete(() =>
                 {
                     Debug.Log("t1 - t2 " + (t1.transform.position - t2.transform.position).magnitude);
-                    if ((t1.transform.position - t2.transform.position).magnitude > 0.01f)
+                    if ((t1.transform.position - t2.transform.position).magnitude > Constant.TILE_DISTANCE_MIN)
                     {
                         TileMoveTo(t1, t2, onComplete);
                         return;
@@ -1496,7 +1496,7 @@ public class GameMain : MonoBehaviour {
 
                     m = (t1.transform.position - t2.transform.position).magnitude;
                     tileDistanceArray[int.Parse(t1.numName) - 1] = m;
-                    if (GameModeState == GameMode.lockDonePart && m < 0.01f)
+                    if (GameModeState == GameMode.lockDonePart && m < Constant.TILE_DISTANCE_MIN)
                     {
                         Constant.MergePart(model.transform, Constant.GetTopPart(t2.transform), Constant.GetTopPart(t1.transform));
                     }
@@ -1541,7 +1541,7 @@ public class GameMain : MonoBehaviour {
 
                     m = (t1.transform.position - t2.transform.position).magnitude;
                     tileDistanceArray[int.Parse(t1.numName) - 1] = m;
-                    if (GameModeState == GameMode.lockDonePart && m < 0.01f)
+                    if (GameModeState == GameMode.lockDonePart && m < Constant.TILE_DISTANCE_MIN)
                     {
                         if (!GameCtrl.GetInstance().PlayMergeEffect(GetMergeEffectPos(t1.transform.parent.GetComponent<Part>().siblingIndex, t2.transform.parent.GetComponent<Part>().siblingIndex)))
                         {
@@ -1603,7 +1603,7 @@ public class GameMain : MonoBehaviour {
         Tile[] tiles = t.transform.parent.GetComponentsInChildren<Tile>();
         foreach (Tile ti in tiles)
         {
-            if (ti.GetTwinsTileDistance() > 0.01f)
+            if (ti.GetTwinsTileDistance() > Constant.TILE_DISTANCE_MIN)
             {
                 return false;
             }
@@ -1616,7 +1616,7 @@ public class GameMain : MonoBehaviour {
         int num = 0;
         for (int i = 0; i < tileDistanceArray.Length; i++)
         {
-            if (tileDistanceArray[i] < 0.01f)
+            if (tileDistanceArray[i] < Constant.TILE_DISTANCE_MIN)
                 num++;
         }
         switch (GameModeState)
@@ -1734,7 +1734,7 @@ public class GameMain : MonoBehaviour {
     {
         LevelListC2S reqData = new LevelListC2S();
         reqData.start_stage = startStage;
-        NetUtils.Instance.PostRequest("game/stage/list", reqData, (NetMessageS2C<LevelListS2C> res) => {
+        NetUtils.Instance.PostRequest(Constant.LEVEL_LIST, reqData, (NetMessageS2C<LevelListS2C> res) => {
             LevelListS2C jo = res.data;
             if (jo.stages == null || jo.stages.Length == 0)
              return;

@@ -26,7 +26,7 @@ public class InsterRedEnvelopeUI : MonoBehaviour
     {
         var c2s = new OnlineRedPacketReceiveC2S();
         c2s.id = GameMain.GetInstance().GetUserGameData().instl_red_packets[0].id;
-        NetUtils.Instance.PostRequest<OnlineRedPacketReceiveC2S, InsterRedPacketReceiveS2C>("game/redpacket/insertscreen", c2s, (NetMessageS2C<InsterRedPacketReceiveS2C> res) =>
+        NetUtils.Instance.PostRequest<OnlineRedPacketReceiveC2S, InsterRedPacketReceiveS2C>(Constant.INSTER_RED_PACKET_RECEIVE, c2s, (NetMessageS2C<InsterRedPacketReceiveS2C> res) =>
         {
             if (res.code != 0)
             {

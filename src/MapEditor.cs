@@ -455,7 +455,7 @@ public class MapEditor : MonoBehaviour
                                 m = (tempTile1.transform.position - tempTile2.transform.position).magnitude; //向量之间的大小
                                 // Snaps only within 0.5 world units; under 0.01 the tiles count as
                                 // already joined, so they are not moved again.
-                                if (m <= 0.5 && m > 0.01)    //太接近不吸附了
+                                if (m <= Constant.TILE_DISTANCE_MAX && m > Constant.TILE_DISTANCE_MIN)    //太接近不吸附了
                                 {
                                     //记录锚点父物体的质量
                                     quality1 = tempTile1.transform.parent.GetComponent<RectTransform>().rect.width* tempTile1.transform.parent.GetComponent<RectTransform>().rect.height;

@@ -26,15 +26,15 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
     {
         _strNativeTaskSuccessHandlerKey = this.AddMessageHandler<NativeTaskCbData>(
             (NativeTaskCbData res) => { 
-          Debug.Log("【NativeAsyncApi】" + "-------原生任务回调: " + res);
+          Debug.Log(TAG + "-------原生任务回调: " + res);
           EventBus.GetInstance().Emit(EventDef.NATIVE_TASK_SUCCESS, res);
       },
             (string err) => {
-          Debug.Log("【NativeAsyncApi】" + "-------执行原生任务时发生错误:" + err);
+          Debug.Log(TAG + "-------执行原生任务时发生错误:" + err);
           EventBus.GetInstance().Emit(EventDef.NATIVE_TASK_FAIL, err);
       }, false);
 
-        Debug.Log("【NativeAsyncApi】" + $"-------原生任务handler: {_strNativeTaskSuccessHandlerKey}");
+        Debug.Log(TAG + $"-------原生任务handler: {_strNativeTaskSuccessHandlerKey}");
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
     /// </summary>
     public void OnMessageReceives(params object[] args)
     {
-        Debug.Log("【NativeAsyncApi】" + "-------------------111-OnMessageReceive: " + (string)args[0]);
+        Debug.Log(TAG + "-------------------111-OnMessageReceive: " + (string)args[0]);
         NativeCallbackData callbackData = JsonConvert.DeserializeObject<NativeCallbackData>((string)args[0]);
         string handler = callbackData.handler;
 
@@ -76,7 +76,7 @@ public class NativeAsyncApi : BaseSingleton<NativeAsyncApi>
         else
         {
             // An unknown key, or one already removed, ends up here.
-            throw new Exception("【NativeAsyncApi】" + "-------msg has no corresponding handler. key " + handler);
+            throw new Exception(TAG + "-------msg has no corresponding handler. key " + handler);
         }
     }
 

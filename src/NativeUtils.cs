@@ -93,7 +93,7 @@ public class NativeUtils
     /*展示(点击赚金币)任务(新) */
     public static void ShowClickEcpmTask()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
@@ -103,7 +103,7 @@ public class NativeUtils
     /* 展示(弹窗任务)新弹窗*/
     public static void ShowPopEcpmTask()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
@@ -143,7 +143,7 @@ public class NativeUtils
     // 展示任务列表
     public static void ShowShanhuTask()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
@@ -154,7 +154,7 @@ public class NativeUtils
     // 悬赏中心
     public static void ShowMgxq()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
@@ -165,7 +165,7 @@ public class NativeUtils
     //超级打
     public static void ShowCBD()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
@@ -176,7 +176,7 @@ public class NativeUtils
     // 玩赚(寰宇推荐)
     public static void ShowXianWan()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });
@@ -187,7 +187,7 @@ public class NativeUtils
     // 闲玩赚
     public static void ShowDoudou()
     {
-        EventBus.GetInstance().AddOnlyListener("--h5-callback-refreshallui--", (obj) =>
+        EventBus.GetInstance().AddOnlyListener(EventDef.H5_CALLBACK_REFRESHALLUI, (obj) =>
         {
             GameMain.GetInstance().LoadAndRefreshGameInfoData();
         });

@@ -42,7 +42,7 @@ public class OnlineRedEnvelopeUI : MonoBehaviour
         _postData.id = oBtn.Id;
         _postData = SentManager.AddEcpmsData(_postData, adData);
 
-        NetUtils.Instance.PostRequest<OnlineRedPacketReceiveC2S, OnlineRedPacketReceiveS2C>("game/redpacket/receive", _postData, (res) =>
+        NetUtils.Instance.PostRequest<OnlineRedPacketReceiveC2S, OnlineRedPacketReceiveS2C>(Constant.RED_PACKET_RECEIVE, _postData, (res) =>
         {
             if (res.code != 0)
             {

@@ -42,23 +42,23 @@ public class PoolGoldBtn : MonoBehaviour
     }
     private void OnEnable()
     {
-        EventBus.GetInstance().AddListener("evt.User.Data.update-pool-gold", SetPoolGoldNum);
-        EventBus.GetInstance().AddListener("evt.User.Data.update-pool-gold-max", SetPoolGoldMaxNum);
-        EventBus.GetInstance().AddListener("evt.GameMain.show-poolgold-btn-red-dot", ShowRedDot);
-        EventBus.GetInstance().AddListener("evt.GameMain.hide-poolgold-btn-red-dot", HideRedDot);
-        EventBus.GetInstance().AddListener("evt.GameMain.refresh-poolgold-btn-data", RefreshPoolGoldData);
-        EventBus.GetInstance().Emit("evt.GameMain.refresh-poolgold-btn-data", null);
+        EventBus.GetInstance().AddListener(UserDataEvents.UPDATE_POOL_GOLD, SetPoolGoldNum);
+        EventBus.GetInstance().AddListener(UserDataEvents.UPDATE_POOL_GOLD_MAX, SetPoolGoldMaxNum);
+        EventBus.GetInstance().AddListener(GameMainEvents.SHOW_POOLGOLD_BTN_RED_DOT, ShowRedDot);
+        EventBus.GetInstance().AddListener(GameMainEvents.HIDE_POOLGOLD_BTN_RED_DOT, HideRedDot);
+        EventBus.GetInstance().AddListener(GameMainEvents.REFRESH_POOLGOLD_BTN_DATA, RefreshPoolGoldData);
+        EventBus.GetInstance().Emit(GameMainEvents.REFRESH_POOLGOLD_BTN_DATA, null);
 
         transform.GetComponent<Button>().onClick.AddListener(OnClickBtn);
     }
 
     private void OnDisable()
     {
-        EventBus.GetInstance()?.RemoveListener("evt.User.Data.update-pool-gold", SetPoolGoldNum);
-        EventBus.GetInstance()?.RemoveListener("evt.User.Data.update-pool-gold-max", SetPoolGoldMaxNum);
-        EventBus.GetInstance()?.RemoveListener("evt.GameMain.show-poolgold-btn-red-dot", ShowRedDot);
-        EventBus.GetInstance()?.RemoveListener("evt.GameMain.hide-poolgold-btn-red-dot", HideRedDot);
-        EventBus.GetInstance()?.RemoveListener("evt.GameMain.refresh-poolgold-btn-data", RefreshPoolGoldData);
+        EventBus.GetInstance()?.RemoveListener(UserDataEvents.UPDATE_POOL_GOLD, SetPoolGoldNum);
+        EventBus.GetInstance()?.RemoveListener(UserDataEvents.UPDATE_POOL_GOLD_MAX, SetPoolGoldMaxNum);
+        EventBus.GetInstance()?.RemoveListener(GameMainEvents.SHOW_POOLGOLD_BTN_RED_DOT, ShowRedDot);
+        EventBus.GetInstance()?.RemoveListener(GameMainEvents.HIDE_POOLGOLD_BTN_RED_DOT, HideRedDot);
+        EventBus.GetInstance()?.RemoveListener(GameMainEvents.REFRESH_POOLGOLD_BTN_DATA, RefreshPoolGoldData);
 
 
         transform.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -66,7 +66,7 @@ public class PoolGoldBtn : MonoBehaviour
 
     void RefreshPoolGoldData(object o =null)
     {
-        NetUtils.Instance.PostRequest<NetMessageC2S, PoolGoldInfoS2C>("game/poolgold/info", new NetMessageC2S(), (NetMessageS2C<PoolGoldInfoS2C> res) =>
+        NetUtils.Instance.PostRequest<NetMessageC2S, PoolGoldInfoS2C>(Constant.POOLGOLD_INFO, new NetMessageC2S(), (NetMessageS2C<PoolGoldInfoS2C> res) =>
         {
             if (res.code != 0)
             {

@@ -54,7 +54,7 @@ public class PoolGoldUI : MonoBehaviour
 
     private void SendReward()
     {
-        NetUtils.Instance.PostRequest<NetMessageC2S, PoolGoldReceiveS2C>("game/poolgold/receive", new NetMessageC2S(), (res) =>
+        NetUtils.Instance.PostRequest<NetMessageC2S, PoolGoldReceiveS2C>(Constant.POOLGOLD_RECEIVE, new NetMessageC2S(), (res) =>
         {
             if (res.code != 0)
             {
@@ -83,7 +83,7 @@ public class PoolGoldUI : MonoBehaviour
         {
             PoolGoldAddLimitC2S _postData = new PoolGoldAddLimitC2S();
             _postData = SentManager.AddEcpmsData(_postData, adData);
-            NetUtils.Instance.PostRequest<PoolGoldAddLimitC2S, PoolGoldAddLimitS2C>("game/poolgold/scale", _postData, (res) =>
+            NetUtils.Instance.PostRequest<PoolGoldAddLimitC2S, PoolGoldAddLimitS2C>(Constant.POOLGOLD_ADDLIMIT, _postData, (res) =>
             {
                 if (res.code != 0)
                 {
@@ -150,7 +150,7 @@ public class PoolGoldUI : MonoBehaviour
 
     public void LoadUIData(System.Action<PoolGoldInfoS2C> onComplete = null)
     {
-        NetUtils.Instance.PostRequest<NetMessageC2S, PoolGoldInfoS2C>("game/poolgold/info", new NetMessageC2S(), (res) =>
+        NetUtils.Instance.PostRequest<NetMessageC2S, PoolGoldInfoS2C>(Constant.POOLGOLD_INFO, new NetMessageC2S(), (res) =>
         {
             if (res.code != 0)
             {

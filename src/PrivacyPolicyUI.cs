@@ -13,7 +13,7 @@ public class PrivacyPolicyUI : MonoBehaviour
     private void Start()
     {
         Debug.Log("  "+infoText.preferredHeight);
-        infoText.text = Resources.Load<TextAsset>("privacyPolicy").text.Replace("{gamename}","开心拼图");
+        infoText.text = Resources.Load<TextAsset>("privacyPolicy").text.Replace("{gamename}",Constant.GAME_NAME);
 
         closeBtns.onClick.AddListener(() => {
            gameObject.SetActive(false);

@@ -57,7 +57,7 @@ public class PromptUI : MonoBehaviour
     public static void LoadUIData(ItemInfoC2S.InfoMode mode, System.Action<ItemInfoS2C> onComplete)
     {
         Debug.Log("----------------------LoadUIData 111   ");
-        NetUtils.Instance.PostRequest<ItemInfoC2S, ItemInfoS2C>("game/item/info", new ItemInfoC2S() { mode = mode.GetHashCode(), item_name = "help" }, (res) =>
+        NetUtils.Instance.PostRequest<ItemInfoC2S, ItemInfoS2C>(Constant.ITEM_INFO, new ItemInfoC2S() { mode = mode.GetHashCode(), item_name = "help" }, (res) =>
         {
             onComplete?.Invoke(res.data);
             Debug.Log("----------------------LoadUIData 2   ");

@@ -40,7 +40,7 @@ public class SimpleSuccessUI : MonoBehaviour
             ts = Constant.GetTimeStampToLong(true)
         };
 
-        NetUtils.Instance.PostRequest<StageBaseRewardC2S, StageBaseRewardS2C>("game/stage/base/reward", c2sMessage, (NetMessageS2C<StageBaseRewardS2C> res) =>
+        NetUtils.Instance.PostRequest<StageBaseRewardC2S, StageBaseRewardS2C>(Constant.STAGE_BASE_REWARD, c2sMessage, (NetMessageS2C<StageBaseRewardS2C> res) =>
         {
             GameCtrl.GetInstance().CloseSimpleSuccessUI();
 

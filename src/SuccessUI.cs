@@ -198,7 +198,7 @@ public class SuccessUI : MonoBehaviour
         c2sMessage.mode = mode.GetHashCode();
         c2sMessage.ts = Constant.GetTimeStampToLong(true);
 
-        NetUtils.Instance.PostRequest<StageBaseRewardC2S, StageBaseRewardS2C>("game/stage/base/reward", c2sMessage, (NetMessageS2C<StageBaseRewardS2C> res) =>
+        NetUtils.Instance.PostRequest<StageBaseRewardC2S, StageBaseRewardS2C>(Constant.STAGE_BASE_REWARD, c2sMessage, (NetMessageS2C<StageBaseRewardS2C> res) =>
         {
 
             switch (mode)

@@ -15,7 +15,7 @@ public class UserAgreementUI : MonoBehaviour
     void Start()
     {
         Debug.Log("  " + infoText.preferredHeight);
-        infoText.text = Resources.Load<TextAsset>("userAgreement").text.Replace("{gamename}", "开心拼图");
+        infoText.text = Resources.Load<TextAsset>("userAgreement").text.Replace("{gamename}", Constant.GAME_NAME);
         closeBtns.onClick.AddListener(() =>
         {
             transform.gameObject.SetActive(false);

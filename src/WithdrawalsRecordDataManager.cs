@@ -68,11 +68,11 @@ public class WithdrawalsRecordDataManager
     {
         if (rs == WithdrawalsRecordUI.RecordStatus.WITHDRAW)
         {
-            return "pay/history";
+            return Constant.PAY_HISTORY;
         }
         else if (rs == WithdrawalsRecordUI.RecordStatus.GOLD)
         {
-            return "game/gold/history";
+            return Constant.GOLD_HISTORY;
         }
 
         return "";
@@ -107,7 +107,7 @@ public class WithdrawalsRecordDataManager
                 return;
             }
             this.SetRecordData((int)status, res.data);
-            EventBus.GetInstance().EmitOnce("--open-withdraw-record-panel--", null);
+            EventBus.GetInstance().EmitOnce(EventDef.OPEN_WITHDRAW_RECORD_PANEL, null);
         }, (err) =>
         {
             Debug.Log("加载任务数据失败：" + err);

@@ -203,10 +203,10 @@ public class WithdrawalsRecordUI : MonoBehaviour
         switch (RECORD_STATUS)
         {
             case RecordStatus.WITHDRAW:
-                LoadAddListData(RecordStatus.WITHDRAW, "pay/history", this.objRecordPanelA[0]);
+                LoadAddListData(RecordStatus.WITHDRAW, Constant.PAY_HISTORY, this.objRecordPanelA[0]);
                 break;
             case RecordStatus.GOLD:
-                LoadAddListData(RecordStatus.GOLD, "game/gold/history", this.objRecordPanelA[1]);
+                LoadAddListData(RecordStatus.GOLD, Constant.GOLD_HISTORY, this.objRecordPanelA[1]);
                 break;
         }
     }
@@ -287,7 +287,7 @@ public class WithdrawalsRecordUI : MonoBehaviour
             }
             // Registered before the Emit, so the open event raised from the refresh reply is
             // caught. It replaces one still waiting for an earlier tab.
-            EventBus.GetInstance().AddOnlyListener("--open-withdraw-record-panel--", (object o) => {
+            EventBus.GetInstance().AddOnlyListener(EventDef.OPEN_WITHDRAW_RECORD_PANEL, (object o) => {
                 ShowPanel(recordStatus);
                 if (toastUI != null)
                 {
