@@ -1082,7 +1082,7 @@ public class GameMain : MonoBehaviour {
         {
             if (Vector3.Distance(mainTileArray[i].transform.position, mainTileArray[i].twinsTile.transform.position) > Constant.TILE_DISTANCE_MIN && Constant.GetTopPart(mainTileArray[i].transform) != Constant.GetTopPart(mainTileArray[i].twinsTile.transform))
             {
-                TileMoveTo(mainTileArray[i], mainTileArray[i].twinsTile);
+                TileMoveTo2(mainTileArray[i], mainTileArray[i].twinsTile);
                 return;
             }
         }
@@ -1436,7 +1436,7 @@ public class GameMain : MonoBehaviour {
                     {
                         break;
                     }
-                    TileMoveTo(t2, t1);
+                    TileMoveTo2(t2, t1);
 
                 }
                 else
@@ -1445,7 +1445,7 @@ public class GameMain : MonoBehaviour {
                     {
                         break;
                     }
-                    TileMoveTo(t1, t2);
+                    TileMoveTo2(t1, t2);
                 }
 
             }
@@ -1470,7 +1470,7 @@ public class GameMain : MonoBehaviour {
         }
     }
 
-    void TileMoveTo(Tile t1, Tile t2, System.Action onComplete = null)
+    void TileMoveTo2(Tile t1, Tile t2, System.Action onComplete = null)
     {
 
         switch (GameModeState)
@@ -1483,7 +1483,7 @@ public class GameMain : MonoBehaviour {
                     Debug.Log("t1 - t2 " + (t1.transform.position - t2.transform.position).magnitude);
                     if ((t1.transform.position - t2.transform.position).magnitude > Constant.TILE_DISTANCE_MIN)
                     {
-                        TileMoveTo(t1, t2, onComplete);
+                        TileMoveTo2(t1, t2, onComplete);
                         return;
                     }
 
